@@ -72,6 +72,24 @@ namespace obbevan
 
         //to support Undo and Redo operation
         public static ObservableCollection<decimal> MonthlyRunBals = new ObservableCollection<decimal> { };
+
+        public static ObservableCollection<Payee> Payees = new ObservableCollection<Payee> { };
+        public static bool IsPayChange = false;
+
+        // Working copies of the attachment and link lists edited by Attachments and LinkEdit/LinkNew
+        // (transaction, account, event and payee lists).
+        public static ObservableCollection<AttachedFile> Attachments_local = new ObservableCollection<AttachedFile> { };
+        public static ObservableCollection<AttachedFile> Attachments_localA = new ObservableCollection<AttachedFile> { };
+        public static ObservableCollection<AttachedFile> Attachments_localE = new ObservableCollection<AttachedFile> { };
+        public static ObservableCollection<AttachedFile> Attachments_localP = new ObservableCollection<AttachedFile> { };
+        public static ObservableCollection<Links> Links_local = new ObservableCollection<Links> { };
+        public static ObservableCollection<Links> Links_localA = new ObservableCollection<Links> { };
+        public static ObservableCollection<Links> Links_localE = new ObservableCollection<Links> { };
+        public static ObservableCollection<Links> Links_localP = new ObservableCollection<Links> { };
+
+        // Field separator and newline token of DocIO's record lines.
+        public static string Sep = "|~|";
+        public static string NewLineReplacementText = "<~NL~>";
         /// <summary>
         /// Undo snapshots; each entry holds one AllData with the collection references given to its
         /// constructor, so a snapshot stays fixed only if those collections are not the live ones
@@ -353,6 +371,22 @@ namespace obbevan
             Tag3 = tag3;
         }
 
+        public Transact(byte ie, string name, decimal price, DateTime date, string category,
+                        string subcategory, string account, string note, int rtransno, bool remind, string payee, string spender,
+                        string strforbool, string tag1, string tag2, string tag3,
+                        ObservableCollection<AttachedFile> attachedFiles, ObservableCollection<Links> links)
+            : this(ie, name, price, date, category, subcategory, account, note, rtransno, remind, payee, spender, strforbool, tag1, tag2, tag3)
+        {
+            AttachedFiles = attachedFiles;
+            Links = links;
+        }
+
+        public enum IETypes : byte { Income = 0, Expense = 1 }
+
+        public ObservableCollection<AttachedFile> AttachedFiles { get; set; }
+
+        public ObservableCollection<Links> Links { get; set; }
+
         /// <summary>
         /// A byte, so the value can never be negative or above 255.
         /// </summary>
@@ -529,6 +563,8 @@ namespace obbevan
             Name = name;
         }
 
+        public enum CategoryTypes : byte { Income = 0, Expense = 1 }
+
         public byte CategoryType { get; set; }
 
         public int Number { get; set; }
@@ -697,6 +733,24 @@ namespace obbevan
             IBalance = ibalance;
             IDate = idate;
         }
+
+        public Account(byte number, string name, string currency, string note, decimal ibalance, decimal minbalance, DateTime idate,
+                       string strforbool, ObservableCollection<AttachedFile> attachedFiles, ObservableCollection<Links> links)
+            : this(number, name, currency, note, ibalance, idate)
+        {
+            MinBalance = minbalance;
+            StrforBool = strforbool;
+            AttachedFiles = attachedFiles;
+            Links = links;
+        }
+
+        public decimal MinBalance { get; set; }
+
+        public string StrforBool { get; set; }
+
+        public ObservableCollection<AttachedFile> AttachedFiles { get; set; }
+
+        public ObservableCollection<Links> Links { get; set; }
 
         public byte Number { get; set; }
 
@@ -887,6 +941,18 @@ namespace obbevan
 
         }
 
+        public Event(string subject, DateTime date_time, string category, byte priority, string note, string where,
+                     ObservableCollection<AttachedFile> attachedFiles, ObservableCollection<Links> links)
+            : this(subject, date_time, category, priority, note, where)
+        {
+            AttachedFiles = attachedFiles;
+            Links = links;
+        }
+
+        public ObservableCollection<AttachedFile> AttachedFiles { get; set; }
+
+        public ObservableCollection<Links> Links { get; set; }
+
         public string Subject { get; set; }
 
         public DateTime Date_Time { get; set; }
@@ -901,4 +967,156 @@ namespace obbevan
     }
 
     #endregion
+
+    #region | Chart, report and calculator rows |
+
+    public class AllDataToChart
+    {
+        public AllDataToChart(string rowName, ObservableCollection<decimal> rowData)
+        {
+            RowName = rowName;
+            RowData = rowData;
+        }
+
+        public string RowName { get; set; }
+
+        public ObservableCollection<decimal> RowData { get; set; }
+    }
+
+    public class BalanceReportInt
+    {
+        public BalanceReportInt(int number, DateTime begin, DateTime end)
+        {
+            Number = number;
+            Begin = begin;
+            End = end;
+        }
+
+        public int Number { get; set; }
+
+        public DateTime Begin { get; set; }
+
+        public DateTime End { get; set; }
+    }
+
+    public class CategorySum
+    {
+        public CategorySum(string category, decimal sum)
+        {
+            Category = category;
+            Sum = sum;
+        }
+
+        public string Category { get; set; }
+
+        public decimal Sum { get; set; }
+    }
+
+    public class YearData
+    {
+        public YearData(int year, decimal principal, decimal interest, decimal balance)
+        {
+            Year = year;
+            Principal = principal;
+            Interest = interest;
+            Balance = balance;
+        }
+
+        public int Year { get; set; }
+
+        public decimal Principal { get; set; }
+
+        public decimal Interest { get; set; }
+
+        public decimal Balance { get; set; }
+    }
+
+    public class ac<T1, T2, T3, T4, T5>
+    {
+        public ac(T1 name, T2 currency, T3 note, T4 ibalance, T5 idate)
+        {
+            Name = name; Currency = currency; Note = note; IBalance = ibalance; IDate = idate;
+        }
+
+        public T1 Name { get; set; }
+        public T2 Currency { get; set; }
+        public T3 Note { get; set; }
+        public T4 IBalance { get; set; }
+        public T5 IDate { get; set; }
+    }
+
+    public class z<T1, T2>
+    {
+        public z(T1 period, T2 futureValue)
+        {
+            Period = period; FutureValue = futureValue;
+        }
+
+        public T1 Period { get; set; }
+        public T2 FutureValue { get; set; }
+    }
+
+    public class ad<T1, T2, T3, T4, T5>
+    {
+        public ad(T1 age, T2 additions, T3 interest, T4 rir, T5 balance)
+        {
+            Age = age; Additions = additions; Interest = interest; RIR = rir; Balance = balance;
+        }
+
+        public T1 Age { get; set; }
+        public T2 Additions { get; set; }
+        public T3 Interest { get; set; }
+        public T4 RIR { get; set; }
+        public T5 Balance { get; set; }
+    }
+
+    public class Statistics2Line<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10>
+    {
+        public Statistics2Line(T1 no, T2 date, T3 typeofTrans, T4 name, T5 category, T6 subcategory, T7 income, T8 account, T9 remind, T10 note)
+        {
+            No = no; Date = date; TypeofTrans = typeofTrans; Name = name; Category = category; Subcategory = subcategory;
+            Income = income; Account = account; Remind = remind; Note = note;
+        }
+
+        public T1 No { get; set; }
+        public T2 Date { get; set; }
+        public T3 TypeofTrans { get; set; }
+        public T4 Name { get; set; }
+        public T5 Category { get; set; }
+        public T6 Subcategory { get; set; }
+        public T7 Income { get; set; }
+        public T8 Account { get; set; }
+        public T9 Remind { get; set; }
+        public T10 Note { get; set; }
+    }
+
+    public class Statistics2ExpenseLine<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10>
+    {
+        public Statistics2ExpenseLine(T1 no, T2 date, T3 typeofTrans, T4 name, T5 category, T6 subcategory, T7 expense, T8 account, T9 remind, T10 note)
+        {
+            No = no; Date = date; TypeofTrans = typeofTrans; Name = name; Category = category; Subcategory = subcategory;
+            Expense = expense; Account = account; Remind = remind; Note = note;
+        }
+
+        public T1 No { get; set; }
+        public T2 Date { get; set; }
+        public T3 TypeofTrans { get; set; }
+        public T4 Name { get; set; }
+        public T5 Category { get; set; }
+        public T6 Subcategory { get; set; }
+        public T7 Expense { get; set; }
+        public T8 Account { get; set; }
+        public T9 Remind { get; set; }
+        public T10 Note { get; set; }
+    }
+
+    #endregion
+}
+
+namespace obbevan.WorkPieces
+{
+    public static class Rec
+    {
+        public enum ExpOrInc : byte { Income = 0, Expense = 1 }
+    }
 }

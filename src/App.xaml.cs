@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace obbevan
+{
+    public partial class App : Application
+    {
+    }
+}
