@@ -180,8 +180,8 @@ namespace obbevan
                 // This applies the same date modes and unchecked-passes rules as the transaction
                 // search. The priority filter compares the priority number directly with the
                 // selected index.
-                if (cboxDate1.IsChecked == true && ((cboxDType1.SelectedIndex == 0 || cboxDType1.SelectedIndex > 2) && (even.Date_Time >= dpStart1.SelectedDate && even.Date_Time <= dpEnd1.SelectedDate)
-                    || (cboxDType1.SelectedIndex == 1 && even.Date_Time <= dpStart1.SelectedDate) || (cboxDType1.SelectedIndex == 2 && even.Date_Time >= dpStart1.SelectedDate)) || cboxDate1.IsChecked == false)
+                if (cboxDate1.IsChecked == true && ((cboxDType1.SelectedIndex == 0 || cboxDType1.SelectedIndex > 2) && (even.Date_Time.Date >= dpStart1.SelectedDate && even.Date_Time.Date <= dpEnd1.SelectedDate)
+                    || (cboxDType1.SelectedIndex == 1 && even.Date_Time.Date <= dpStart1.SelectedDate) || (cboxDType1.SelectedIndex == 2 && even.Date_Time.Date >= dpStart1.SelectedDate)) || cboxDate1.IsChecked == false)
                     if (cboxName1.IsChecked == true && even.Subject.ToLower().Contains(tboxNameS1.Text.ToLower()) || cboxName1.IsChecked == false)
                         if (cboxNote1.IsChecked == true && even.Note.ToLower().Contains(tboxNoteS1.Text.ToLower()) || cboxNote1.IsChecked == false)
                             if (cboxWhere.IsChecked == true && even.Where.ToLower().Contains(tboxWhereS.Text.ToLower()) || cboxWhere.IsChecked == false)

@@ -1052,16 +1052,14 @@ namespace obbevan
                     TFirst = false;
                 }
                 tboxSubject.Text = TName;
-                // The shared date goes to dpDate, the transaction picker, not dpDateTime used for
-                // a single event.
+                // The shared date goes to the event picker; differing dates leave it empty.
                 if (TAllDates)
                 {
-                    dpDate.SelectedDate = TDate;
-                    dpDate.DisplayDate = TDate;
+                    dpDateTime.Value = TDate;
                 }
                 else
                 {
-                    dpDate.SelectedDate = null;
+                    dpDateTime.Value = null;
                 }
                 LoadEventCategoriesToComboBox();
                 if (TCategory != "")
@@ -1084,7 +1082,8 @@ namespace obbevan
 
         private void btnLoad_Click(object sender, RoutedEventArgs e)
         {
-
+            LoadConfigFromMem();
+            btnSearch_Click(this, null);
         }
 
         private void cBoxRemind_Checked(object sender, RoutedEventArgs e)

@@ -125,7 +125,7 @@ namespace obbevan {
                                         selectedPriority = Convert.ToByte(this.cboxPriority1.SelectedIndex);
                                     }
                                     if (!IsEventPriorityModified) {
-                                        if (selectedPriority == 0) {
+                                        if (selectedPriority != 0) {
                                             priority = selectedPriority;
                                         } else {
                                             priority = MainWindow.Events[conn.Trans].Priority;

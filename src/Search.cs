@@ -12,7 +12,7 @@ using System.Windows.Xps;
 
 namespace obbevan
 {
-    public partial class Search : Window, IComponentConnector
+    public partial class Search : Window
     {
         /// <summary>
         /// Sets every caption from MainWindow.Lang. An English default is used wherever a key is
@@ -108,7 +108,7 @@ namespace obbevan
             GridViewColumn gridTypeCol = new GridViewColumn
             {
                 HeaderContainerStyle = (Style)FindResource("GridViewColumnHeaderStyle_Left"),
-                DisplayMemberBinding = new Binding("TypeofTrans"),
+                DisplayMemberBinding = new Binding("Type"),
                 Header = TypeText,
                 Width = double.NaN
             };
@@ -135,7 +135,7 @@ namespace obbevan
             GridViewColumn gridSubcatCol = new GridViewColumn
             {
                 HeaderContainerStyle = (Style)FindResource("GridViewColumnHeaderStyle_Left"),
-                DisplayMemberBinding = new Binding("Subcategory"),
+                DisplayMemberBinding = new Binding("SubCategory"),
                 Header = SubcategoryText,
                 Width = double.NaN
             };
@@ -1227,10 +1227,67 @@ namespace obbevan
             DragMove();
         }
 
+        /// <summary>
+        /// Sets the window up in the order its handlers need: PriorityList before the priority
+        /// combos and the event rows, SetLanguageText before the Fill* methods (it builds the
+        /// GridViews they cast and the items whose indexes they test). WinLoaded is set last, so
+        /// the selections made here start no search until both searches run at the end.
+        /// </summary>
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            FillPriorityList();
+            foreach (string p in PriorityList)
+            {
+                cboxPriorityS.Items.Add(p);
+                cboxPriority1.Items.Add(p);
+            }
+            SetLanguageText();
+
+            // Indexes tested by SearchTransactions: 0 ">", 1 "=", 2 "<"; 0 single, 1 recurring, 2 both.
+            cboxRel.Items.Add(">");
+            cboxRel.Items.Add("=");
+            cboxRel.Items.Add("<");
+            comboboxTypeSR.Items.Add("Single");
+            comboboxTypeSR.Items.Add("Recurring");
+            comboboxTypeSR.Items.Add("Both");
+
+            FillCategory();
+            FillAccount();
+            FillEventCategory();
+            LoadTransCategoriesToComboBox();
+            LoadAccountsToCombobox();
+            LoadEventCategoriesToComboBox();
+            LoadNameListInitial();
+            LoadNameListInitialEvent();
+
+            cboxDType.SelectedIndex = 0;
+            cboxDType1.SelectedIndex = 0;
+            cboxIncExp.SelectedIndex = 0;
+            cboxRel.SelectedIndex = 0;
+            comboboxTypeSR.SelectedIndex = 0;
+
+            btnLoad.IsEnabled = MainWindow.lastSearchConfig.Count > 0;
+
+            // The main window hands on its search box; its prompt text (Lang 2401) is no search.
+            string prompt;
+            MainWindow.Lang.TryGetValue("2401", out prompt);
+            if (!string.IsNullOrEmpty(searchString) && searchString != prompt)
+            {
+                cboxName.IsChecked = true;
+                tboxNameS.Text = searchString;
+                searchFromOut = true;
+            }
+
+            WinLoaded = true;
+            btnSearch_Click(this, null);
+            btnSearch1_Click(this, null);
+        }
+
         // Save window size and position
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            SaveConfigToMem();
             // Only a normal-state window stores its size. A maximized or minimized window would
             // otherwise save its full-screen or collapsed dimensions.
             if (WindowState == WindowState.Normal)
