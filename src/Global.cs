@@ -336,6 +336,21 @@ namespace obbevan
         /// Calculator memory, kept as decimal like every other amount here.
         /// </summary>
         public static decimal CalcMem = 0;
+
+        // Statics of MainWindow.9.xaml.cs that the statistics, report and monthly chart windows read
+        // (same lines as there; whoever brings MainWindow.9.xaml.cs into the build keeps one copy).
+        //"Needed update or not" flag
+        public static bool needUpdate = false;
+
+        public static DateTime GeneratedCalendarMonth = DateTime.Now;
+
+        public static string AccountStat = "*";
+        public static string AccountRep = "*";
+
+        public static bool tbtnLinesS = false;
+        public static bool tbtnColumnsS = true;
+        public static bool tbtnTrendsS = false;
+        public static bool tbtnTotalS = false;
        
     }
 

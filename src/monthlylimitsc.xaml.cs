@@ -170,7 +170,7 @@ namespace obbevan
                         if (aLim.CatNumber == aCat.Number)
                         {
                             b = aLim.Lim;
-                            string c = aLim.Currency;
+                            byte c = aLim.Currency;
                             break;
                         }
                     }
@@ -195,7 +195,7 @@ namespace obbevan
                                 if (aLim.CatNumber == bCat.Number)
                                 {
                                     d = aLim.Lim;
-                                    string e = aLim.Currency;
+                                    byte e = aLim.Currency;
                                     break;
                                 }
                             }
