@@ -56,10 +56,10 @@ namespace obbevan
             // unchecked.
             switch (MainWindow.DisplayedCalendarItems)
             {
-                case (Int16)0:
+                case 0:
                     rdbTrans.IsChecked = true;
                     break;
-                case (Int16)1:
+                case 1:
                     rdbCat.IsChecked = true;
                     break;
             }

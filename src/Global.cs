@@ -351,6 +351,34 @@ namespace obbevan
         public static bool tbtnColumnsS = true;
         public static bool tbtnTrendsS = false;
         public static bool tbtnTotalS = false;
+
+        // Statics of MainWindow.9.xaml.cs that the main window's dialogs read and set (same lines
+        // as there; whoever brings MainWindow.9.xaml.cs into the build keeps one copy).
+        public static bool activatedOK = false;
+
+        //document printing/exporting visibility
+        public static bool cboxAccountDescription = true;
+        public static bool cboxAccountInitialBalance = true;
+        public static bool cboxAccountNotes = true;
+        public static bool cboxCategoriesName = true;
+        public static bool cboxLimitAmount = true;
+        public static bool cboxTransDescription = true;
+        public static bool cboxTransAmount = true;
+        public static bool cboxTransNotes = true;
+        public static bool cboxEventSubject = true;
+        public static bool cboxEventWhere = true;
+        public static bool cboxEventNotes = true;
+
+        public static bool ShowTransactionsInCalendar = true;
+        public static bool ShowEventsInCalendar = true;
+
+        public static bool AskPWfromSystemTray = false;
+
+        public static bool MintoSystemTray = false;
+        public static bool StartSystemTray = false;
+        public static bool ClosingSystemTray = false;
+
+        public static bool AutocompleteInput = false;
        
     }
 
