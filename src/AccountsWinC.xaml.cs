@@ -572,6 +572,7 @@ namespace obbevan
         {
             int tmpIndex = lviewAccounts.SelectedIndex;
             isDelAccinTransList = false;
+            deleteAccount = 0;
 
             if (lviewAccounts.SelectedIndex != -1)
             {
@@ -682,11 +683,11 @@ namespace obbevan
                         }
                         else
                         {
-                            // Moved transactions keep their date, amount, category and recurrence
-                            // number. Payee, Spender, StrforBool and the three tags are set to
-                            // empty strings, while moved recurrence templates below keep theirs.
+                            // Moved transactions keep every field but the account, like the moved
+                            // recurrence templates below.
                             TransactionDT.Add(new Transact(temp.IE, temp.Name, temp.Price, temp.Date, temp.Category,
-                                temp.SubCategory, transferAccount, temp.Note, temp.RTransNo, temp.Remind, "", "", "", "", "", ""));
+                                temp.SubCategory, transferAccount, temp.Note, temp.RTransNo, temp.Remind, temp.Payee, temp.Spender,
+                                temp.StrforBool, temp.Tag1, temp.Tag2, temp.Tag3));
                         }
                     }
                 }
@@ -1480,11 +1481,10 @@ namespace obbevan
 
         private void cmTransList_Click(object sender, RoutedEventArgs e)
         {
-            // This fills RecTransList.ListTransactions by indexing with SelectedIndex, so it needs
-            // a selected row. The check below only guards opening the window.
-            TransactionsToListing();
+            // TransactionsToListing indexes with SelectedIndex, so it runs only with a selected row.
             if (lviewAccounts.SelectedIndex != -1)
             {
+                TransactionsToListing();
                 var recTransList = new RecTransList();
 
                 double winData = 0;
