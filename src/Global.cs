@@ -75,8 +75,6 @@ namespace obbevan
 
         public static ObservableCollection<Payee> Payees = new ObservableCollection<Payee> { };
         public static bool IsPayChange = false;
-        // "Needed update or not" flag; MainWindow.9.xaml.cs declares it too: keep one when that file comes in.
-        public static bool needUpdate = false;
 
         // Working copies of the attachment and link lists edited by Attachments and LinkEdit/LinkNew
         // (transaction, account, event and payee lists).
