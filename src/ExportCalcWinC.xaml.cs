@@ -4,13 +4,15 @@ using System.Text;
 using System.IO;
 using Microsoft.Win32;
 using System.ComponentModel;
+using System.Globalization;
 
 namespace obbevan
 {
     public partial class ExportCalcWinC : Window
     {
         /// <summary>
-        /// Prefix for the key under which this window's width is saved in MainWindow.winSizes.
+        /// Prefix for the keys under which this window's width and height are saved in
+        /// MainWindow.winSizes.
         /// </summary>
         public string WinName = "ExportCalcWinC";
         /// <summary>
@@ -18,6 +20,8 @@ namespace obbevan
         /// which table to export.
         /// </summary>
         public byte CalcType;
+        // The delimiter of the current export; StringToCurrency keeps it out of the amounts.
+        string separator = ",";
         SaveFileDialog saveFileDlg = new SaveFileDialog();
 
         public ExportCalcWinC()
@@ -92,7 +96,7 @@ namespace obbevan
             // StreamWriter.
             if (tboxExport.Text != "")
             {
-                string separator = ",";
+                separator = ",";
                 // An empty delimiter box falls back to a comma. Any other text, including several
                 // characters or a space, is used as typed between fields.
                 if(tboxSeparator.Text != "")
@@ -383,14 +387,16 @@ namespace obbevan
 
         private void Window_Closing(object sender, CancelEventArgs e)
         {
-            // The width is stored only in the Normal state, so a maximized or minimized width is
+            // The size is stored only in the Normal state, so a maximized or minimized size is
             // never remembered.
             if (WindowState == WindowState.Normal)
             {
                 // Removing first lets Add replace the entry instead of adding the same key a
-                // second time. The key is WinName plus "W", here "ExportCalcWinCW".
+                // second time. The keys are WinName plus "W" and "H", as the calculators read them.
                 MainWindow.winSizes.Remove(WinName + "W");
+                MainWindow.winSizes.Remove(WinName + "H");
                 MainWindow.winSizes.Add(WinName + "W", this.ActualWidth);
+                MainWindow.winSizes.Add(WinName + "H", this.ActualHeight);
             }
         }
 
@@ -454,10 +460,11 @@ namespace obbevan
 
         private string StringToCurrency(decimal sum)
         {
-            // Uses the current culture's group and decimal separators with two decimals. For
-            // example, 1234567.891 becomes "1,234,567.89" and -0.5 becomes "-0.50" under an
-            // English culture.
-            string result = sum.ToString(@"#,##0.00");
+            // Two decimals and no group separator, so an amount stays one field: 1234567.891
+            // becomes "1234567.89". Where the culture's decimal mark is part of the delimiter, the
+            // invariant "." is written instead.
+            NumberFormatInfo format = separator.Contains(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator) ? NumberFormatInfo.InvariantInfo : NumberFormatInfo.CurrentInfo;
+            string result = sum.ToString(@"0.00", format);
             return result;
         }
 
