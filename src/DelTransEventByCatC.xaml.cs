@@ -218,7 +218,7 @@ namespace obbevan
         private void btnDelete_Click(object sender, RoutedEventArgs e)
         {
             // The result is handed back through EditCatC static fields. Cancel and the close
-            // button leave them unchanged, so only this button requests the delete.
+            // button set deleteEvent to 0, so only this button requests the delete.
             EditCatC.deleteEvent = 1;
             // Index 0 is "no transfer" and -1 means nothing is selected; both give an empty
             // transferCategory, which means the events are deleted rather than moved.
@@ -235,11 +235,13 @@ namespace obbevan
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
+            EditCatC.deleteEvent = 0;
             this.Close();
         }
 
         private void WindowCloseButton_Click(object sender, RoutedEventArgs e)
         {
+            EditCatC.deleteEvent = 0;
             this.Close();
         }
 

@@ -351,8 +351,7 @@ namespace obbevan
 
         private void btnDelete_Click(object sender, RoutedEventArgs e)
         {
-            // Only this button sets the flag; Cancel and the X button close without touching
-            // AccountsWinC.
+            // Only this button sets the flag to 1; Cancel and the X button set it to 0.
             AccountsWinC.deleteAccount = 1;
 
             // -1 means nothing is selected; both it and index 0 leave transferAccount empty.
@@ -389,11 +388,13 @@ namespace obbevan
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
+            AccountsWinC.deleteAccount = 0;
             this.Close();
         }
 
         private void WindowCloseButton_Click(object sender, RoutedEventArgs e)
         {
+            AccountsWinC.deleteAccount = 0;
             this.Close();
         }
 

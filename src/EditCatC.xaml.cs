@@ -146,13 +146,14 @@ namespace obbevan
                     if (MainWindow.winSizes.TryGetValue(eventcat.WinName + "W", out aDouble)) { eventcat.Width = aDouble; }
                     if (MainWindow.winSizes.TryGetValue(eventcat.WinName + "H", out aDouble)) { eventcat.Height = aDouble; }
                     
+                    deleteEvent = 0;
                     eventcat.delEvent = lstbCat.SelectedItem.ToString();
                     eventcat.Owner = Window.GetWindow(this);
                     eventcat.ShowDialog();
                     // deleteEvent and transferCategory are static fields that the
-                    // DelTransEventByCatC dialog is expected to set before it closes. With any
-                    // value other than 1, neither the events nor the category are changed,
-                    // although the flags and reload below still run.
+                    // DelTransEventByCatC dialog sets before it closes. With any value other than
+                    // 1, neither the events nor the category are changed, although the flags and
+                    // reload below still run.
                     if (deleteEvent == 1)
                     {
                         // Builds a new list and then refills MainWindow.Events in place. The

@@ -553,10 +553,12 @@ namespace obbevan {
         }
         
         private void btnCancel_Click(object sender, RoutedEventArgs e) {
+            EditCatControlC.deleteCatSubcat = 0;
             this.Close();
         }
 
         private void WindowCloseButton_Click(object sender, RoutedEventArgs e) {
+            EditCatControlC.deleteCatSubcat = 0;
             Close();
         }
 
