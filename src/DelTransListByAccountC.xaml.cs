@@ -351,7 +351,8 @@ namespace obbevan
 
         private void btnDelete_Click(object sender, RoutedEventArgs e)
         {
-            // Only this button sets the flag to 1; Cancel and the X button set it to 0.
+            // Only this button sets the flag; Cancel and the X button close without touching
+            // AccountsWinC.
             AccountsWinC.deleteAccount = 1;
 
             // -1 means nothing is selected; both it and index 0 leave transferAccount empty.
@@ -388,13 +389,11 @@ namespace obbevan
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
-            AccountsWinC.deleteAccount = 0;
             this.Close();
         }
 
         private void WindowCloseButton_Click(object sender, RoutedEventArgs e)
         {
-            AccountsWinC.deleteAccount = 0;
             this.Close();
         }
 
