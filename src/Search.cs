@@ -1269,8 +1269,11 @@ namespace obbevan
             btnLoad.IsEnabled = MainWindow.lastSearchConfig.Count > 0;
 
             // The main window hands on its search box; its prompt text (Lang 2401) is no search.
-            string prompt;
-            MainWindow.Lang.TryGetValue("2401", out prompt);
+            string prompt = "Search";
+            if (MainWindow.Lang.TryGetValue("2401", out string s))
+            {
+                prompt = s;
+            }
             if (!string.IsNullOrEmpty(searchString) && searchString != prompt)
             {
                 cboxName.IsChecked = true;
