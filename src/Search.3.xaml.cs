@@ -155,11 +155,12 @@ namespace obbevan {
                                     } else if (IsEventNoteModified) {
                                         notes = tboxNote1.Text;
                                     }
+                                    // The date picker holds the date the selected events share;
+                                    // when they differ it is empty and each event keeps its own.
+                                    DateTime date = this.dpDateTime.Value ?? MainWindow.Events[conn.Trans].Date_Time;
                                     MainWindow.Events.RemoveAt(conn.Trans);
 
-                                    // The date picker value is applied to every selected event,
-                                    // including those in a multi-edit.
-                                    MainWindow.Events.Insert(conn.Trans, new Event(subject, Convert.ToDateTime(this.dpDateTime.Value), category, priority, notes, where));
+                                    MainWindow.Events.Insert(conn.Trans, new Event(subject, date, category, priority, notes, where));
                                 }
                             }
                         }
