@@ -187,6 +187,16 @@ namespace obbevan
         public static bool IsStartWinLoadLast = false;
         public static bool CanLoadDocument = false;
 
+        // Statics of MainWindow.9.xaml.cs that the calendar and the transaction and event windows read
+        // (same lines as there; whoever brings MainWindow.9.xaml.cs into the build keeps one copy).
+        public static bool needUpdate = false;
+        public static DateTime GeneratedCalendarMonth = DateTime.Now;
+        public static string GeneratedCalendarAccount = "*";
+        public static bool activatedOK = false;
+        public static bool ShowTransactionsInCalendar = true;
+        public static bool ShowEventsInCalendar = true;
+        public static bool AutocompleteInput = false;
+
         public static bool ChangeShowCurrencyCode = false;
 
         //password support

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Controls.DataVisualization;
-using WPF.JoshSmith.ServiceProviders.UI;
 
 namespace obbevan
 {
