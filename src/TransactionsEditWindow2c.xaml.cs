@@ -14,6 +14,9 @@ namespace obbevan {
         public delegate void UndoUpdateHandler(TransactionsEditWindow2C sender);
         public event UndoUpdateHandler UndoUpdateFromTransEditWin;
         public string WinName = "TransactionsEditWindow2C";
+        // Results of DuplicateSpecC (types 0 and 2); nothing in this version opens it.
+        public static bool duplicateSpecOK, duplicateRemind, duplicateRemindChange, duplicateVoid, duplicateVoidChange, duplicateShow, duplicateShowChange;
+        public static DateTime duplicateSpecDate;
         public TransactionsEditWindow2C() {
             InitializeComponent();
         }
