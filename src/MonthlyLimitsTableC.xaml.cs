@@ -236,11 +236,10 @@ namespace obbevan
 
 			if (cboxMTB.IsChecked == true && cboxMTB.IsChecked != null)
 			{
-				// lastDate is the shown month's last day here; going back one month can clamp the
-				// day (e.g. 31 March to 29 February), but since GeneratedCalendarMonth is used as
-				// a month start, adding months to it and then addDays yields day addDays+1 of the
-				// shown month.
-				lastDate = lastDate.AddMonths(-1).AddDays(addDays);
+				// lastDate is the shown month's last day here; one day on is the next month's
+				// first day, one month back the shown month's first day, and addDays then yields
+				// day addDays+1 of the shown month.
+				lastDate = lastDate.AddDays(1).AddMonths(-1).AddDays(addDays);
 			}
 
 			NumberFormatInfo nfi3;
@@ -810,6 +809,11 @@ namespace obbevan
 		// btnPrint_Click event
 		private void btnPrint_Click(object sender, RoutedEventArgs e)
 		{
+			PrintDialog pd = new PrintDialog();
+			if (pd.ShowDialog() == true)
+			{
+				pd.PrintVisual(Chart0, "");
+			}
 		}
 
 		// method that add " (Transfer)" after the category name if it is the name of a Transfer category

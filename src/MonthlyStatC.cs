@@ -517,9 +517,16 @@ namespace obbevan
             }
         }
 
+        /// <summary>
+        /// This window has no chart, so the window with its figures is printed.
+        /// </summary>
         private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
-            
+            PrintDialog pd = new PrintDialog();
+            if (pd.ShowDialog() == true)
+            {
+                pd.PrintVisual(this, "");
+            }
         }
 
        

@@ -1179,7 +1179,7 @@ namespace obbevan
         }
 
         /// <summary>
-        /// Column version of DataToChart0 for Chart1. Only units 2 and 5 add points here.
+        /// Column version of DataToChart0 for Chart1. Units 0, 2 and 5 add points here, as there.
         /// </summary>
         void DataToChart1()
         {
@@ -1292,6 +1292,10 @@ namespace obbevan
                         }
                     }
 
+                    if (intervalUnit == 0)
+                    {
+                        bs.Add(new KeyValuePair<string, decimal>(BalanceRepInt[i].Begin.ToString("d/\nM/\nyy", cultInfo), adtc.RowData[i]));
+                    }
                     if (intervalUnit == 5)
                     {
                         bs.Add(new KeyValuePair<string, decimal>(BalanceRepInt[i].Begin.ToString("d", cultInfo) + " -\n  " + BalanceRepInt[i].End.ToString("d", cultInfo), adtc.RowData[i]));
@@ -1391,13 +1395,13 @@ namespace obbevan
                 using (FileStream stream = new FileStream(dlg.FileName, FileMode.Create))
                 {
                     BitmapEncoder imageMaker;
-                    if (dlg.FilterIndex == 1)
+                    if (dlg.FilterIndex == 2)
                         imageMaker = new BmpBitmapEncoder();
-                    else if (dlg.FilterIndex == 2)
-                        imageMaker = new JpegBitmapEncoder();
                     else if (dlg.FilterIndex == 3)
-                        imageMaker = new GifBitmapEncoder();
+                        imageMaker = new JpegBitmapEncoder();
                     else if (dlg.FilterIndex == 4)
+                        imageMaker = new GifBitmapEncoder();
+                    else if (dlg.FilterIndex == 5)
                         imageMaker = new TiffBitmapEncoder();
                     else
                         imageMaker = new PngBitmapEncoder();
@@ -1434,13 +1438,13 @@ namespace obbevan
                 using (FileStream stream = new FileStream(dlg.FileName, FileMode.Create))
                 {
                     BitmapEncoder imageMaker;
-                    if (dlg.FilterIndex == 1)
+                    if (dlg.FilterIndex == 2)
                         imageMaker = new BmpBitmapEncoder();
-                    else if (dlg.FilterIndex == 2)
-                        imageMaker = new JpegBitmapEncoder();
                     else if (dlg.FilterIndex == 3)
-                        imageMaker = new GifBitmapEncoder();
+                        imageMaker = new JpegBitmapEncoder();
                     else if (dlg.FilterIndex == 4)
+                        imageMaker = new GifBitmapEncoder();
+                    else if (dlg.FilterIndex == 5)
                         imageMaker = new TiffBitmapEncoder();
                     else
                         imageMaker = new PngBitmapEncoder();
@@ -1477,13 +1481,13 @@ namespace obbevan
                 using (FileStream stream = new FileStream(dlg.FileName, FileMode.Create))
                 {
                     BitmapEncoder imageMaker;
-                    if (dlg.FilterIndex == 1)
+                    if (dlg.FilterIndex == 2)
                         imageMaker = new BmpBitmapEncoder();
-                    else if (dlg.FilterIndex == 2)
-                        imageMaker = new JpegBitmapEncoder();
                     else if (dlg.FilterIndex == 3)
-                        imageMaker = new GifBitmapEncoder();
+                        imageMaker = new JpegBitmapEncoder();
                     else if (dlg.FilterIndex == 4)
+                        imageMaker = new GifBitmapEncoder();
+                    else if (dlg.FilterIndex == 5)
                         imageMaker = new TiffBitmapEncoder();
                     else
                         imageMaker = new PngBitmapEncoder();
@@ -1520,13 +1524,13 @@ namespace obbevan
                 using (FileStream stream = new FileStream(dlg.FileName, FileMode.Create))
                 {
                     BitmapEncoder imageMaker;
-                    if (dlg.FilterIndex == 1)
+                    if (dlg.FilterIndex == 2)
                         imageMaker = new BmpBitmapEncoder();
-                    else if (dlg.FilterIndex == 2)
-                        imageMaker = new JpegBitmapEncoder();
                     else if (dlg.FilterIndex == 3)
-                        imageMaker = new GifBitmapEncoder();
+                        imageMaker = new JpegBitmapEncoder();
                     else if (dlg.FilterIndex == 4)
+                        imageMaker = new GifBitmapEncoder();
+                    else if (dlg.FilterIndex == 5)
                         imageMaker = new TiffBitmapEncoder();
                     else
                         imageMaker = new PngBitmapEncoder();

@@ -643,8 +643,34 @@ namespace obbevan
             }
         }
 
+        /// <summary>
+        /// sortBy is the shown header text, so the rows are sorted on the property its column
+        /// shows: the column's binding, or for the template columns No, Income and Expense. Dates
+        /// and amounts are compared as the values they show, rows without the property come first.
+        /// </summary>
         private void Sort(string sortBy, ListSortDirection direction)
         {
+            GridViewColumn column = ((GridView)lstvTrans.View).Columns.First(gvc => (string)gvc.Header == sortBy);
+            string property = column.DisplayMemberBinding != null ? ((Binding)column.DisplayMemberBinding).Path.Path
+                : column.CellTemplate == FindResource("RightAlignTemplate_DelAccNo") ? "No"
+                : column.CellTemplate == FindResource("RightAlignTemplate_DelAccPriceI") ? "Income" : "Expense";
+            Func<object, object> key = row =>
+            {
+                System.Reflection.PropertyInfo info = row.GetType().GetProperty(property);
+                object value = info == null ? null : info.GetValue(row, null);
+                DateTime date;
+                decimal amount;
+                if (property == "Date" && DateTime.TryParse((string)value, out date)) return date;
+                if ((property == "Income" || property == "Expense") && value != null && decimal.TryParse(((string)value).Split(' ')[0], out amount)) return amount;
+                return value;
+            };
+            List<object> rows = lstvTrans.Items.Cast<object>().ToList();
+            rows = (direction == ListSortDirection.Ascending ? rows.OrderBy(key) : rows.OrderByDescending(key)).ToList();
+            lstvTrans.Items.Clear();
+            foreach (object row in rows)
+            {
+                lstvTrans.Items.Add(row);
+            }
         }
 
 
