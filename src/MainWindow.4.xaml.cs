@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Resources;
 using System.Security.Cryptography;
 using System.Windows.Threading;
-using com.csvreader;
 using System.Windows.Xps;
 using Microsoft.Win32;
 using System.Drawing.Imaging;
@@ -118,6 +117,16 @@ namespace obbevan
                         writer.Write(ImportWinQIFHeight);
                         writer.Write(ImportedQIFTransWinWidth);
                         writer.Write(ImportedQIFTransWinHeight);
+                    }
+                    else
+                    {
+                        // The reader always expects the 31 window sizes, so zeros (no saved size) stand in.
+                        for (int i = 0; i < 31; i++)
+                        {
+                            writer.Write(0.0);
+                        }
+                    }
+                    {
                         // Each flag becomes one character, so this string is four characters long,
                         // for example "1010". Its order must match whatever splits it on load.
                         DocumentString01 = ConvertBoolToString0or1(ShowTransactionsInCalendar) + ConvertBoolToString0or1(ShowEventsInCalendar) + ConvertBoolToString0or1(RemindDialog) + ConvertBoolToString0or1(AutocompleteInput);
@@ -170,17 +179,6 @@ namespace obbevan
                         writer.Write(DocumentDecimal08);
                         writer.Write(DocumentDecimal09);
                         writer.Write(DocumentDecimal10);
-                    }
-                    else
-                    {
-                        // Writes 23 doubles when window sizes are not saved. The branch above
-                        // writes a different mix of doubles, strings, ints and decimals, so the
-                        // two layouts differ in length and types. A reader has to check
-                        // SaveWinSizeOnExit before it reads this tail.
-                        for (int i = 0; i < 23; i++)
-                        {
-                            writer.Write(0.0);
-                        }
                     }
                 }
             }

@@ -304,14 +304,13 @@ namespace obbevan
                         // section below through their base transaction.
                         if (item.RTransNo == 0) 
                         { 
+                            cat = subcat = notes = payee = spender = strforbool = tag1 = tag2 = tag3 = ""; // a null field is written empty
                             writer.Write(item.IE);
                             writer.Write(EnPW(item.Name,false));
                             writer.Write(item.Price);
                             writer.Write(item.Date.Year);
                             writer.Write(item.Date.Month);
                             writer.Write(item.Date.Day);
-                            // A null field writes whatever value the variable held from the
-                            // previous transaction.
                             if (item.Category != null) cat = item.Category;
                             writer.Write(EnPW(cat,false));
                             if (item.SubCategory != null) subcat = item.SubCategory;
@@ -352,6 +351,7 @@ namespace obbevan
                     // Write recurrent transactions :      
                     foreach (var item in Recurrences_A)
                     {                       
+                            cat = subcat = notes = payee = spender = strforbool = tag1 = tag2 = tag3 = ""; // a null field is written empty
                             // Recurrence record: number, start date, end date, then the occurrence
                             // and pattern settings, the weekday flags, No2, Day and Month,
                             // followed by the base transaction in the same layout as a normal

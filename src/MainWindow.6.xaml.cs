@@ -47,7 +47,7 @@ namespace obbevan
             }
 
             // The child window can request that the main window close too.
-            if (this.ChildCloseFromToolbar == true)
+            if (ChildCloseFromToolbar == true)
             {
                 this.Close();
             }
@@ -438,9 +438,9 @@ namespace obbevan
                     string s2 = "";
                     // A text from Lang replaces the English default when its key exists. Otherwise
                     // the built-in message is used.
-                    if (this.Lang.TryGetValue("0506", out s1))
+                    if (Lang.TryGetValue("0506", out s1))
                     { msg = s1; }
-                    if (this.Lang.TryGetValue("9800", out s2))
+                    if (Lang.TryGetValue("9800", out s2))
                     { msg1 = s2; }
                     System.Windows.MessageBox.Show(msg, msg1, MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
@@ -451,9 +451,9 @@ namespace obbevan
                 string msg1 = "Warning";
                 string s1 = "";
                 string s2 = "";
-                if (this.Lang.TryGetValue("0507", out s1))
+                if (Lang.TryGetValue("0507", out s1))
                 { msg = s1; }
-                if (this.Lang.TryGetValue("9800", out s2))
+                if (Lang.TryGetValue("9800", out s2))
                 { msg1 = s2; }
                 System.Windows.MessageBox.Show(msg, msg1, MessageBoxButton.OK, MessageBoxImage.Warning);
             }
@@ -768,12 +768,12 @@ namespace obbevan
         private void DelRecurrenceFromTrans(int Drec)
         {
             ObservableCollection<Transact> TransactionsTemp = new ObservableCollection<Transact>();
-            // The temporary list is built first so that this.Transactions is not changed while it
+            // The temporary list is built first so that Transactions is not changed while it
             // is being enumerated.
             TransactionsTemp.Clear();
 
 
-            foreach (Transact trans in this.Transactions)
+            foreach (Transact trans in Transactions)
             {
                 if (trans.RTransNo != Drec)
                 {
@@ -786,10 +786,10 @@ namespace obbevan
             // notifications.
             if (TransactionsTemp.Count != 0)
             {
-                this.Transactions.Clear();
+                Transactions.Clear();
                 foreach (Transact trans in TransactionsTemp)
                 {
-                    this.Transactions.Add(trans);
+                    Transactions.Add(trans);
                 }
             }
         }

@@ -68,7 +68,7 @@ namespace obbevan
 
         private int needBackup = 0;
 
-        private bool saveload = true;
+        private bool saveload = false;
 
         //document printing/exporting visibility
         public static bool cboxAccountDescription = true;

@@ -498,6 +498,7 @@ namespace obbevan {
                     {
                         if (tr.RTransNo == 0)
                         {
+                            catVS = subSCatVS = noteVS = payeeVS = spenderVS = strforboolVS = tag1VS = tag2VS = tag3VS = ""; // a null field is written empty
                             binWrite.Write(tr.IE);
                             binWrite.Write(EnPW(tr.Name, false));
                             binWrite.Write(tr.Price);
@@ -565,6 +566,7 @@ namespace obbevan {
                     //-----------------------------------
                     foreach (var item in Recurrences)
                     {
+                        catVS = subSCatVS = noteVS = payeeVS = spenderVS = strforboolVS = tag1VS = tag2VS = tag3VS = ""; // a null field is written empty
                         binWrite.Write(item.No);
                         binWrite.Write(item.SDate.Year);
                         binWrite.Write(item.SDate.Month);
@@ -714,7 +716,7 @@ namespace obbevan {
                 {
                     if (!isPortableMode)
                     {
-                        documentFileName = Environment.GetFolderPath(Environment.SpecialFolder.Personal) +"\\"+ programFolderName +"\\"+ sampleFileName;
+                        documentFileName = sampleFileName;
                     }
                     this.WindowState = WindowState.Maximized;
                 }

@@ -826,7 +826,7 @@ namespace obbevan
                                 tbtnTrendsS = ((bool)tbtnTrends.IsChecked) ? true : false;
                                 tbtnTotalS = ((bool)tbtnTotal.IsChecked) ? true : false;
                                 cboxTypeS = cboxType.SelectedIndex;
-                                if (cBoxTypeSelectedTypes.Count > cboxType.SelectedIndex || cboxType.SelectedIndex != -1)
+                                if (cBoxTypeSelectedTypes.Count > cboxType.SelectedIndex && cboxType.SelectedIndex != -1)
                                 {
                                     cboxTypeSelectedTypeS = cBoxTypeSelectedTypes[cboxType.SelectedIndex];
                                 }
