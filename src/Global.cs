@@ -344,6 +344,8 @@ namespace obbevan
 
         public static DateTime GeneratedCalendarMonth = DateTime.Now;
 
+        public static string GeneratedCalendarAccount = "*";
+
         public static string AccountStat = "*";
         public static string AccountRep = "*";
 
