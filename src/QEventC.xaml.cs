@@ -556,7 +556,7 @@ namespace obbevan
 
                 // In the trial, saving is allowed only while the count stays under the limit.
                 // Activation removes the limit.
-                if ((MainWindow.Transactions.Count < MainWindow.transactionsInTrial) || MainWindow.activatedOK)
+                if ((MainWindow.Events.Count < MainWindow.transactionsInTrial) || MainWindow.activatedOK)
                 { 
                     MainWindow.Events.Add(new Event(tboxSubject.Text, Convert.ToDateTime(dpDateTime.Value),
                         eventCategory, priority, tboxNote1.Text, cmbWhere.Text));

@@ -679,8 +679,8 @@ namespace obbevan {
             tboxSubject.Text = "";
             dpDateTime.Value = transEditWinDate;
             cmbCategory1.SelectedValue = null;
-            cboxPriority.SelectedValue = 1;
-            cmbWhere.SelectedValue = null;
+            cboxPriority.SelectedIndex = 1;
+            cmbWhere.Text = "";
             tboxNote1.Text = "";
         }
 
@@ -1018,7 +1018,7 @@ namespace obbevan {
                     cmbCategory1.SelectedValue = tcat;
                 }
                 if (tPriority != 0) {
-                    cboxPriority.SelectedValue = tPriority;
+                    cboxPriority.SelectedIndex = tPriority;
                 }
                 cmbWhere.Text = tWhere;
                 tboxNote1.Text = tNote;
@@ -1336,7 +1336,7 @@ namespace obbevan {
                                                 // position; the new entry is written with RTransNo
                                                 // 0.
                                                 MainWindow.Transactions.RemoveAt(i);
-                                                MainWindow.Transactions.Insert(i, new Transact(TmpType, tboxName.Text, decimal.Parse(tboxPrice.Text), Convert.ToDateTime(dpDate.SelectedDate), TmpCategoryorg, TmpSubcategory, TmpAccount1, tboxNote.Text, 0, Convert.ToBoolean(cBoxRemind.IsChecked), "", "", "", "", "", ""));
+                                                MainWindow.Transactions.Insert(i, new Transact(TmpType, tboxName.Text, decimal.Parse(tboxPrice.Text), Convert.ToDateTime(dpDate.SelectedDate), TmpCategoryorg, TmpSubcategory, TmpAccount1, tboxNote.Text, 0, Convert.ToBoolean(cBoxRemind.IsChecked), t.Payee, t.Spender, t.StrforBool, t.Tag1, t.Tag2, t.Tag3));
                                                 MainWindow.NeedDocumentSave = true;
                                                 MainWindow.needUpdate = true;
                                                 MainWindow.IsTransChange = true;
@@ -1495,8 +1495,9 @@ namespace obbevan {
                                                         // the collection, so row order and the TransConn
                                                         // indices of the remaining entries stay valid while
                                                         // the loop runs.
+                                                        Transact tOld = MainWindow.Transactions[tcTmp.Trans];
                                                         MainWindow.Transactions.RemoveAt(tcTmp.Trans);
-                                                        MainWindow.Transactions.Insert(tcTmp.Trans, new Transact(TmpType3, tName, tPrice, Convert.ToDateTime(dpDate.SelectedDate), tCat, tSubcat, tAcc, tNotes, 0, tRemind, "", "", "", "", "", ""));
+                                                        MainWindow.Transactions.Insert(tcTmp.Trans, new Transact(TmpType3, tName, tPrice, Convert.ToDateTime(dpDate.SelectedDate), tCat, tSubcat, tAcc, tNotes, 0, tRemind, tOld.Payee, tOld.Spender, tOld.StrforBool, tOld.Tag1, tOld.Tag2, tOld.Tag3));
                                                         MainWindow.NeedDocumentSave = true;
                                                         MainWindow.needUpdate = true;
                                                         MainWindow.IsTransChange = true;
@@ -2115,8 +2116,8 @@ namespace obbevan {
                                         }
 
                                         string TmpWhere = "";
-                                        if (cmbWhere.SelectedValue != null) {
-                                            TmpWhere = cmbWhere.SelectedValue.ToString();
+                                        if (cmbWhere.Text != null) {
+                                            TmpWhere = cmbWhere.Text;
                                         }
                                         if (!IsEventWhereModified) {
                                             if (TmpWhere != "") {
@@ -2221,7 +2222,7 @@ namespace obbevan {
                                         needNameListUpdateEvent = false;
                                         tmpControl = true;
                                         if (IsWeakCatEvent) { cmbCategory1.SelectedValue = tmpXX.Category; IsWeakCatEvent = true; }
-                                        if (IsWeakPriority) { cboxPriority.SelectedValue = tmpXX.Priority; IsWeakPriority = true; }
+                                        if (IsWeakPriority) { cboxPriority.SelectedIndex = tmpXX.Priority; IsWeakPriority = true; }
                                         if (IsWeakWhere) { cmbWhere.Text = tmpXX.Where; IsWeakWhere = true; }
                                         if (IsWeakNoteEvent) { tboxNote1.Text = tmpXX.Note; IsWeakNoteEvent = true; }
                                         SomethingFound = true;
