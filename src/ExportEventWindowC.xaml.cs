@@ -182,9 +182,9 @@ namespace obbevan
                     foreach (Event uds in MainWindow.Events)
                     {
                         // Lower DateTime? comparisons are false when a picker has no date, so an
-                        // empty range exports nothing unless All is checked. SelectedDate is
-                        // midnight, so an End date of today drops events later today.
-                        if ((uds.Date_Time >= calBegin.SelectedDate && uds.Date_Time <= calEnd.SelectedDate) || cboxAll.IsChecked == true)
+                        // empty range exports nothing unless All is checked. The End day is
+                        // included up to its last moment.
+                        if ((uds.Date_Time >= calBegin.SelectedDate && uds.Date_Time < calEnd.SelectedDate?.AddDays(1)) || cboxAll.IsChecked == true)
                         {
                             pocet += 1;
                             // One line per event in the order Subject, Category, date and time,
