@@ -7,11 +7,166 @@ using System.Windows.Controls;
 using Microsoft.Win32;
 using System.IO;
 using System.Text.RegularExpressions;
+using static obbevan.ImportWindowQIFC;
 
 namespace obbevan
 {
     public partial class ImportWindowC : Window
     {
+        public string WinName = "ImportWindowC";
+        /// <summary>
+        /// The rows read from the file, reviewed in ImportedTransC before they are loaded.
+        /// </summary>
+        public static List<Transact> TempTransactions = new List<Transact>();
+        /// <summary>
+        /// The button that closed ImportedTransC: "Load", "Back" or "Cancel".
+        /// </summary>
+        public static string ImportedTransButton = "";
+        private CultureInfo selectedCulture = CultureInfo.CurrentCulture;
+        private List<CultInfo> CultInfosOrderedByName2 = new List<CultInfo>();
+        private string[] importLines = new string[0];
+        private string separator => tboxSeparator.Text;
+        // 1-based first and last row to import, both included.
+        private int tboxImportedRowBI = 1, tboxImportedRowEI = int.MaxValue;
+        private string DateFormatFileName = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), MainWindow.programFolderName, "DateFormats.txt");
+        // The items of every column box; the import compares SelectedValue with these very objects.
+        private object valueL1ComboOut = "Name", valueL2ComboOut = "Category", valueL3ComboOut = "Subcategory", valueL4ComboOut = "Date",
+            valueL5ComboOut = "Price", valueL6ComboOut = "Multiplier", valueL7ComboOut = "Account", valueL8ComboOut = "Note 1",
+            valueL9ComboOut = "Note 2", valueL10ComboOut = "Note 3", valueL11ComboOut = "Note 4", valueL12ComboOut = "Note 5",
+            valueL13ComboOut = "Note 6", valueL14ComboOut = "Note 7", valueL15ComboOut = "Note 8";
+        private decimal priceD;
+        // 1 = no Name column, 10 = no Price column, 11 = neither.
+        private int errorCode;
+        private OpenFileDialog openFileDlg = new OpenFileDialog();
+
+        public ImportWindowC()
+        {
+            InitializeComponent();
+        }
+
+        private ComboBox[] ColumnBoxes()
+        {
+            return new[] { cboxN1, cboxN2, cboxN3, cboxN4, cboxN5, cboxN6, cboxN7, cboxN8, cboxN9, cboxN10, cboxN11, cboxN12, cboxN13, cboxN14, cboxN15 };
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            CultInfosOrderedByName2 = CultInfo.OrderedByName();
+            foreach (CultInfo cultInfo in CultInfosOrderedByName2)
+                cboxCultInfoImport.Items.Add(cultInfo.Name);
+            cboxCultInfoImport.SelectedValue = CultureInfo.CurrentCulture.EnglishName;
+            if (cboxCultInfoImport.SelectedIndex == -1)
+                cboxCultInfoImport.SelectedIndex = 0;
+
+            // The empty item leaves a column out of the import.
+            foreach (ComboBox column in ColumnBoxes())
+                foreach (object item in new[] { "", valueL1ComboOut, valueL2ComboOut, valueL3ComboOut, valueL4ComboOut, valueL5ComboOut, valueL6ComboOut, valueL7ComboOut,
+                    valueL8ComboOut, valueL9ComboOut, valueL10ComboOut, valueL11ComboOut, valueL12ComboOut, valueL13ComboOut, valueL14ComboOut, valueL15ComboOut })
+                    column.Items.Add(item);
+        }
+
+        private void btnBrowse_Click(object sender, RoutedEventArgs e)
+        {
+            openFileDlg.Filter = "CSV File (.csv)|*.csv|Text document (.txt)|*.txt|All files (*.*)|*.*";
+            if (openFileDlg.ShowDialog() == true)
+            {
+                try
+                {
+                    importLines = File.ReadAllLines(openFileDlg.FileName, Encoding.Default);
+                    tboxImport.Text = openFileDlg.FileName;
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
+                }
+            }
+        }
+
+        private void btnNumericFormat_Click(object sender, RoutedEventArgs e)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(DateFormatFileName));
+            NumericFormatSettingsC numericFormatWin = new NumericFormatSettingsC();
+            numericFormatWin.DateFormatFileName = DateFormatFileName;
+            numericFormatWin.Owner = this;
+            numericFormatWin.ShowDialog();
+        }
+
+        /// <summary>
+        /// True when some column is mapped to Name and some to Price; otherwise errorCode tells
+        /// which is missing.
+        /// </summary>
+        private bool Importable()
+        {
+            bool hasName = false, hasPrice = false;
+            foreach (ComboBox column in ColumnBoxes())
+            {
+                if (column.SelectedValue == valueL1ComboOut) hasName = true;
+                if (column.SelectedValue == valueL5ComboOut) hasPrice = true;
+            }
+            errorCode = (hasName ? 0 : 1) + (hasPrice ? 0 : 10);
+            return errorCode == 0;
+        }
+
+        /// <summary>
+        /// Reads the first and last row (an empty last means to the end) into
+        /// tboxImportedRowBI/EI; warns and returns false when they or the delimiter are not valid.
+        /// </summary>
+        private bool ValidateImportedRowBE()
+        {
+            int first = 1, last = int.MaxValue;
+            if (separator == "")
+            {
+                MessageBox.Show("Please enter the delimiter.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
+                return false;
+            }
+            if ((tboxRowBI.Text.Trim() != "" && !int.TryParse(tboxRowBI.Text, out first)) || (tboxRowEI.Text.Trim() != "" && !int.TryParse(tboxRowEI.Text, out last)) || first < 1 || last < first)
+            {
+                MessageBox.Show("Please enter a valid first and last row.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
+                return false;
+            }
+            tboxImportedRowBI = first;
+            tboxImportedRowEI = last;
+            return true;
+        }
+
+        /// <summary>
+        /// Parses a price with the chosen culture, or with the separators of the "Date and currency
+        /// format" settings; the value is left in priceD.
+        /// </summary>
+        private bool ConvertablePrice(string text)
+        {
+            try
+            {
+                NumberFormatInfo numberFormat = (NumberFormatInfo)selectedCulture.NumberFormat.Clone();
+                if (!MainWindow.UseSystemSep)
+                {
+                    numberFormat.NumberDecimalSeparator = MainWindow.DecimalSep;
+                    numberFormat.NumberGroupSeparator = MainWindow.ThousandSep;
+                }
+                return decimal.TryParse(text, NumberStyles.Number, numberFormat, out priceD);
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        private void btnCancel_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            if (WindowState == WindowState.Normal)
+            {
+                MainWindow.winSizes.Remove(WinName + "W");
+                MainWindow.winSizes.Remove(WinName + "H");
+                MainWindow.winSizes.Add(WinName + "W", ActualWidth);
+                MainWindow.winSizes.Add(WinName + "H", ActualHeight);
+            }
+        }
+
         /// <summary>
         /// Runs the whole import: splits each selected line into columns, maps them to transaction
         /// fields through the column combo boxes, optionally creates missing categories and
@@ -133,7 +288,7 @@ namespace obbevan
                         byte newTransType = 0;      // 0 - outcome (cost) 1 - income
                         string newAccount = "";
 
-                        // 278 slots, and both branches fill every index from 0 to 277.
+                        // 278 slots; the day-first list takes 282. Both branches fill every slot.
                         // DateTime.TryParseExact tries the formats in order, and the first match
                         // wins.
                         string[] formats = new string[278] ;
@@ -425,6 +580,7 @@ namespace obbevan
                         }// end hu
                         else // dd/MM/yyyy
                         {
+                            formats = new string[282];
                             formats[0] = "d.M.yyyy";
                             formats[1] = " d.M.yyyy";
                             formats[2] = "d. M.yyyy";
@@ -485,59 +641,12 @@ namespace obbevan
                             formats[57] = "d.MMMM.yyyy.";
                             formats[58] = " d.MMMM.yyyy.";
                             formats[59] = "dd.MMMM.yyyy.";
-                            formats[60] = "dd/MMMM/yyyy";
-                            formats[61] = "dd/MMMM/yyyy";
-                            formats[62] = "dd/MMMM/yyyy";
-                            formats[63] = "dd/MMMM/yyyy";
-                            formats[64] = "dd/MMMM/yyyy";
-                            formats[65] = "dd/MMMM/yyyy";
-                            formats[66] = "dd/MMMM/yyyy";
-                            formats[67] = "dd/MMMM/yyyy";
-                            formats[68] = "dd/MMMM/yyyy";
-                            formats[69] = "dd/MMMM/yyyy";
-                            formats[70] = "dd/MMMM/yyyy";
-                            formats[71] = "dd/MMMM/yyyy";
-                            formats[72] = "dd/MMMM/yyyy";
-                            formats[73] = "dd/MMMM/yyyy";
-                            formats[74] = "dd/MMMM/yyyy";
-                            formats[75] = "dd/MMMM/yyyy";
-                            formats[76] = "dd/MMMM/yyyy";
-                            formats[77] = "dd/MMMM/yyyy";
-                            formats[78] = "dd/MMMM/yyyy";
-                            formats[79] = "dd/MMMM/yyyy";
-                            formats[80] = "dd/MMMM/yyyy";
-                            formats[81] = "dd/MMMM/yyyy";
-                            formats[82] = "dd/MMMM/yyyy";
-                            formats[83] = "dd/MMMM/yyyy";
-                            formats[84] = "dd/MMMM/yyyy";
-                            formats[85] = "dd/MMMM/yyyy";
-                            formats[86] = "dd/MMMM/yyyy";
-                            formats[87] = "dd/MMMM/yyyy";
-                            formats[88] = "dd/MMMM/yyyy";
-                            formats[89] = "dd/MMMM/yyyy";
-                            formats[90] = "dd/MMMM/yyyy";
-                            formats[91] = "dd/MMMM/yyyy";
-                            formats[92] = "dd/MMMM/yyyy";
-                            formats[93] = "dd/MMMM/yyyy";
-                            formats[94] = "dd/MMMM/yyyy";
-                            formats[95] = "dd/MMMM/yyyy";
-                            formats[96] = "dd/MMMM/yyyy";
-                            formats[97] = "dd/MMMM/yyyy";
-                            formats[98] = "dd/MMMM/yyyy";
-                            formats[99] = "dd/MMMM/yyyy";
-                            formats[100] = "dd/MMMM/yyyy";
-                            formats[101] = "dd/MMMM/yyyy";
-                            formats[102] = "dd/MMMM/yyyy";
-                            formats[103] = "dd/MMMM/yyyy";
-                            formats[104] = "dd/MMMM/yyyy";
-                            formats[105] = "dd/MMMM/yyyy";
-                            formats[106] = "dd/MMMM/yyyy";
-                            // Fills the tail of the array so that no slot is left unset.
-                            for (int i = 107; i <= 277; i++)
-                            {
-                                formats[i] = "dd/MMMM/yyyy";
-
-                            }
+                            // The rest of the list: the dash patterns, the year-first patterns of the month-first list and
+                            // all of these again with two-digit years.
+                            new[] { "d-M-yyyy", " d-M-yyyy", "d- M-yyyy", " d- M-yyyy", "dd-M-yyyy", "dd- M-yyyy", "d-MM-yyyy", " d-MM-yyyy", "dd-MM-yyyy", "d-MMM-yyyy", " d-MMM-yyyy", "dd-MMM-yyyy", "d-MMMM-yyyy", " d-MMMM-yyyy", "dd-MMMM-yyyy" }.CopyTo(formats, 60);
+                            new[] { "yyyy.M.d", "yyyy. M.d", "yyyy.M. d", "yyyy. M. d", "yyyy.M.dd", "yyyy. M.dd", "yyyy.MM.d", "yyyy.MM. d", "yyyy.MM.dd", "yyyy.MMM.d", "yyyy.MMM. d", "yyyy.MMM.dd", "yyyy.MMMM.d", "yyyy.MMMM. d", "yyyy.MMMM.dd", "yyyy-M-d", "yyyy-M-dd", "yyyy-MM-d", "yyyy-MM-dd", "yyyy-MMM-d", "yyyy-MMM-dd", "yyyy-MMMM-d", "yyyy-MMMM-dd", "yyyy M d", "yyyy  M d", "yyyy M  d", "yyyy  M  d", "yyyy M dd", "yyyy MM d", "yyyy MM  d", "yyyy MM dd", "yyyy MMM d", "yyyy MMM  d", "yyyy MMM dd", "yyyy MMMM d", "yyyy MMMM  d", "yyyy MMMM dd", "yyyy/M/d", "yyyy/ M/d", "yyyy/M/ d", "yyyy/ M/ d", "yyyy/M/dd", "yyyy/MM/d", "yyyy/MM/ d", "yyyy/MM/dd", "yyyy/MMM/d", "yyyy/MMM/ d", "yyyy/MMM/dd", "yyyy/MMMM/d", "yyyy/MMMM/ d", "yyyy/MMMM/dd", "yyyy.M.d.", "yyyy. M.d.", "yyyy.M. d.", "yyyy. M. d.", "yyyy.M.dd.", "yyyy. M.dd.", "yyyy.MM.d.", "yyyy.MM. d.", "yyyy.MM.dd.", "yyyy.MMM.d.", "yyyy.MMM. d.", "yyyy.MMM.dd.", "yyyy.MMMM.d.", "yyyy.MMMM. d.", "yyyy.MMMM.dd." }.CopyTo(formats, 75);
+                            for (int i = 0; i < 141; i++)
+                                formats[141 + i] = formats[i].Replace("yyyy", "yy");
 
                         }
 
@@ -555,7 +664,7 @@ namespace obbevan
                                     for (int index = 0; index < 10; index++)
                                     {
                                         string tempData = reader.ReadLine();
-                                        if (tempData != "")
+                                        if (!string.IsNullOrEmpty(tempData))
                                         {
                                             formats[index] = tempData;
                                         }
@@ -2314,6 +2423,25 @@ namespace obbevan
 
 
 
+        }
+    }
+
+    /// <summary>
+    /// A culture of the import windows' culture list: Name as the list shows it (its English
+    /// name), Code as CultureInfo takes it.
+    /// </summary>
+    public class CultInfo
+    {
+        public string Name { get; set; }
+        public string Code { get; set; }
+
+        public static List<CultInfo> OrderedByName()
+        {
+            List<CultInfo> cultInfos = new List<CultInfo>();
+            foreach (CultureInfo culture in CultureInfo.GetCultures(CultureTypes.AllCultures))
+                cultInfos.Add(new CultInfo { Name = culture.EnglishName, Code = culture.Name });
+            cultInfos.Sort((a, b) => string.Compare(a.Name, b.Name, StringComparison.Ordinal));
+            return cultInfos;
         }
     }
 }

@@ -383,6 +383,7 @@ namespace obbevan
 								f [276] = "yy.MMMM. d.";
 								f [277] = "yy.MMMM.dd.";
 							} else {
+								f = new string[282];
 								f [0] = "d.M.yyyy";
 								f [1] = " d.M.yyyy";
 								f [2] = "d. M.yyyy";
@@ -443,57 +444,12 @@ namespace obbevan
 								f [57] = "d.MMMM.yyyy.";
 								f [58] = " d.MMMM.yyyy.";
 								f [59] = "dd.MMMM.yyyy.";
-								f [60] = "dd/MMMM/yyyy";
-								f [61] = "dd/MMMM/yyyy";
-								f [62] = "dd/MMMM/yyyy";
-								f [63] = "dd/MMMM/yyyy";
-								f [64] = "dd/MMMM/yyyy";
-								f [65] = "dd/MMMM/yyyy";
-								f [66] = "dd/MMMM/yyyy";
-								f [67] = "dd/MMMM/yyyy";
-								f [68] = "dd/MMMM/yyyy";
-								f [69] = "dd/MMMM/yyyy";
-								f [70] = "dd/MMMM/yyyy";
-								f [71] = "dd/MMMM/yyyy";
-								f [72] = "dd/MMMM/yyyy";
-								f [73] = "dd/MMMM/yyyy";
-								f [74] = "dd/MMMM/yyyy";
-								f [75] = "dd/MMMM/yyyy";
-								f [76] = "dd/MMMM/yyyy";
-								f [77] = "dd/MMMM/yyyy";
-								f [78] = "dd/MMMM/yyyy";
-								f [79] = "dd/MMMM/yyyy";
-								f [80] = "dd/MMMM/yyyy";
-								f [81] = "dd/MMMM/yyyy";
-								f [82] = "dd/MMMM/yyyy";
-								f [83] = "dd/MMMM/yyyy";
-								f [84] = "dd/MMMM/yyyy";
-								f [85] = "dd/MMMM/yyyy";
-								f [86] = "dd/MMMM/yyyy";
-								f [87] = "dd/MMMM/yyyy";
-								f [88] = "dd/MMMM/yyyy";
-								f [89] = "dd/MMMM/yyyy";
-								f [90] = "dd/MMMM/yyyy";
-								f [91] = "dd/MMMM/yyyy";
-								f [92] = "dd/MMMM/yyyy";
-								f [93] = "dd/MMMM/yyyy";
-								f [94] = "dd/MMMM/yyyy";
-								f [95] = "dd/MMMM/yyyy";
-								f [96] = "dd/MMMM/yyyy";
-								f [97] = "dd/MMMM/yyyy";
-								f [98] = "dd/MMMM/yyyy";
-								f [99] = "dd/MMMM/yyyy";
-								f [100] = "dd/MMMM/yyyy";
-								f [101] = "dd/MMMM/yyyy";
-								f [102] = "dd/MMMM/yyyy";
-								f [103] = "dd/MMMM/yyyy";
-								f [104] = "dd/MMMM/yyyy";
-								f [105] = "dd/MMMM/yyyy";
-								f [106] = "dd/MMMM/yyyy";
-								// Every slot of the array must hold a pattern before it is passed
-								// to TryParseExact.
-								for (int i = 107; i <= 277; i++)
-									f [i] = "dd/MMMM/yyyy";
+								// The rest of the list: the dash patterns, the year-first patterns of the month-first list and
+								// all of these again with two-digit years.
+								new[] { "d-M-yyyy", " d-M-yyyy", "d- M-yyyy", " d- M-yyyy", "dd-M-yyyy", "dd- M-yyyy", "d-MM-yyyy", " d-MM-yyyy", "dd-MM-yyyy", "d-MMM-yyyy", " d-MMM-yyyy", "dd-MMM-yyyy", "d-MMMM-yyyy", " d-MMMM-yyyy", "dd-MMMM-yyyy" }.CopyTo (f, 60);
+								new[] { "yyyy.M.d", "yyyy. M.d", "yyyy.M. d", "yyyy. M. d", "yyyy.M.dd", "yyyy. M.dd", "yyyy.MM.d", "yyyy.MM. d", "yyyy.MM.dd", "yyyy.MMM.d", "yyyy.MMM. d", "yyyy.MMM.dd", "yyyy.MMMM.d", "yyyy.MMMM. d", "yyyy.MMMM.dd", "yyyy-M-d", "yyyy-M-dd", "yyyy-MM-d", "yyyy-MM-dd", "yyyy-MMM-d", "yyyy-MMM-dd", "yyyy-MMMM-d", "yyyy-MMMM-dd", "yyyy M d", "yyyy  M d", "yyyy M  d", "yyyy  M  d", "yyyy M dd", "yyyy MM d", "yyyy MM  d", "yyyy MM dd", "yyyy MMM d", "yyyy MMM  d", "yyyy MMM dd", "yyyy MMMM d", "yyyy MMMM  d", "yyyy MMMM dd", "yyyy/M/d", "yyyy/ M/d", "yyyy/M/ d", "yyyy/ M/ d", "yyyy/M/dd", "yyyy/MM/d", "yyyy/MM/ d", "yyyy/MM/dd", "yyyy/MMM/d", "yyyy/MMM/ d", "yyyy/MMM/dd", "yyyy/MMMM/d", "yyyy/MMMM/ d", "yyyy/MMMM/dd", "yyyy.M.d.", "yyyy. M.d.", "yyyy.M. d.", "yyyy. M. d.", "yyyy.M.dd.", "yyyy. M.dd.", "yyyy.MM.d.", "yyyy.MM. d.", "yyyy.MM.dd.", "yyyy.MMM.d.", "yyyy.MMM. d.", "yyyy.MMM.dd.", "yyyy.MMMM.d.", "yyyy.MMMM. d.", "yyyy.MMMM.dd." }.CopyTo (f, 75);
+								for (int i = 0; i < 141; i++)
+									f [141 + i] = f [i].Replace ("yyyy", "yy");
 							}
 
 							// When the user opts out of the system date, the first ten lines of
@@ -508,7 +464,7 @@ namespace obbevan
 								try {
 									for (int i = 0; i < 10; i++) {
 										tmp2 = SR.ReadLine ();
-										if (tmp2 != "")
+										if (!string.IsNullOrEmpty (tmp2))
 											f [i] = tmp2;
 									}
 								} catch {

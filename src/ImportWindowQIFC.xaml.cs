@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -22,13 +23,168 @@ using Microsoft.Win32;
 namespace obbevan
 {
     public partial class ImportWindowQIFC : Window
-    {            
+    {
+        public string WinName = "ImportWindowQIFC";
+        /// <summary>
+        /// The rows read from the file, reviewed in ImportedQIFTransC before they are loaded.
+        /// </summary>
+        public static List<Transact> TempTransactions = new List<Transact>();
+        /// <summary>
+        /// The button that closed ImportedQIFTransC: "Load", "Back" or "Cancel".
+        /// </summary>
+        public static string ImportedTransButton = "";
+        private System.Globalization.CultureInfo selectedCulture = System.Globalization.CultureInfo.CurrentCulture;
+        private List<CultInfo> CultInfosOrderedByName2 = new List<CultInfo>();
+        private List<QIFTrans> importedQIFTrans = new List<QIFTrans>();
+        // 1-based first and last record to import, both included.
+        private int tboxImportedRowBI = 1, tboxImportedRowEI = int.MaxValue;
+        private string DateFormatFileName = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), MainWindow.programFolderName, "DateFormats.txt");
+        // The items of every column box; the import compares SelectedValue with these very objects.
+        private object valueL1ComboOut = "Name", valueL2ComboOut = "Category", valueL3ComboOut = "Subcategory", valueL4ComboOut = "Date",
+            valueL5ComboOut = "Price", valueL6ComboOut = "Account", valueL7ComboOut = "Note", valueL8ComboOut = "Address 1",
+            valueL9ComboOut = "Address 2", valueL10ComboOut = "Address 3", valueL11ComboOut = "Address 4", valueL12ComboOut = "Address 5",
+            valueL13ComboOut = "Address 6", valueL14ComboOut = "Tag";
+        private decimal priceD;
+        // 1 = no Name column, 10 = no Price column, 11 = neither.
+        private int errorCode;
+        private OpenFileDialog openFileDlg = new OpenFileDialog();
+
+        public ImportWindowQIFC()
+        {
+            InitializeComponent();
+        }
+
+        private ComboBox[] ColumnBoxes()
+        {
+            return new[] { cboxN1, cboxN2, cboxN3, cboxN4, cboxN5, cboxN6, cboxN7, cboxN8, cboxN9, cboxN10, cboxN11, cboxN12, cboxN13, cboxN14, cboxN15 };
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            CultInfosOrderedByName2 = CultInfo.OrderedByName();
+            foreach (CultInfo cultInfo in CultInfosOrderedByName2)
+                cboxCultInfoImport.Items.Add(cultInfo.Name);
+            cboxCultInfoImport.SelectedValue = System.Globalization.CultureInfo.CurrentCulture.EnglishName;
+            if (cboxCultInfoImport.SelectedIndex == -1)
+                cboxCultInfoImport.SelectedIndex = 0;
+
+            // The empty item leaves a field out of the import.
+            foreach (ComboBox column in ColumnBoxes())
+                foreach (object item in new[] { "", valueL1ComboOut, valueL2ComboOut, valueL3ComboOut, valueL4ComboOut, valueL5ComboOut, valueL6ComboOut, valueL7ComboOut,
+                    valueL8ComboOut, valueL9ComboOut, valueL10ComboOut, valueL11ComboOut, valueL12ComboOut, valueL13ComboOut, valueL14ComboOut })
+                    column.Items.Add(item);
+            // The fields of a QIF record: D date, T amount, category and subcategory of L, P payee, M memo.
+            cboxN1.SelectedItem = valueL4ComboOut;
+            cboxN2.SelectedItem = valueL5ComboOut;
+            cboxN3.SelectedItem = valueL2ComboOut;
+            cboxN4.SelectedItem = valueL3ComboOut;
+            cboxN6.SelectedItem = valueL1ComboOut;
+            cboxN7.SelectedItem = valueL7ComboOut;
+        }
+
+        private void btnBrowse_Click(object sender, RoutedEventArgs e)
+        {
+            openFileDlg.Filter = "Quicken Interchange Format (.qif)|*.qif|All files (*.*)|*.*";
+            if (openFileDlg.ShowDialog() == true)
+            {
+                try
+                {
+                    importedQIFTrans = QIFReader.Read(File.ReadAllLines(openFileDlg.FileName, System.Text.Encoding.Default));
+                    tboxImport.Text = openFileDlg.FileName;
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
+                }
+            }
+        }
+
+        private void btnNumericFormat_Click(object sender, RoutedEventArgs e)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(DateFormatFileName));
+            NumericFormatSettingsC numericFormatWin = new NumericFormatSettingsC();
+            numericFormatWin.DateFormatFileName = DateFormatFileName;
+            numericFormatWin.Owner = this;
+            numericFormatWin.ShowDialog();
+        }
+
+        /// <summary>
+        /// True when some column is mapped to Name and some to Price; otherwise errorCode tells
+        /// which is missing.
+        /// </summary>
+        private bool Importable()
+        {
+            bool hasName = false, hasPrice = false;
+            foreach (ComboBox column in ColumnBoxes())
+            {
+                if (column.SelectedValue == valueL1ComboOut) hasName = true;
+                if (column.SelectedValue == valueL5ComboOut) hasPrice = true;
+            }
+            errorCode = (hasName ? 0 : 1) + (hasPrice ? 0 : 10);
+            return errorCode == 0;
+        }
+
+        /// <summary>
+        /// Reads the first and last record (an empty last means to the end) into
+        /// tboxImportedRowBI/EI; warns and returns false when they are not valid.
+        /// </summary>
+        private bool ValidateImportedRowBE()
+        {
+            int first = 1, last = int.MaxValue;
+            if ((tboxRowBI.Text.Trim() != "" && !int.TryParse(tboxRowBI.Text, out first)) || (tboxRowEI.Text.Trim() != "" && !int.TryParse(tboxRowEI.Text, out last)) || first < 1 || last < first)
+            {
+                MessageBox.Show("Please enter a valid first and last record.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
+                return false;
+            }
+            tboxImportedRowBI = first;
+            tboxImportedRowEI = last;
+            return true;
+        }
+
+        /// <summary>
+        /// Parses a price with the chosen culture, or with the separators of the "Date and currency
+        /// format" settings; the value is left in priceD.
+        /// </summary>
+        private bool ConvertablePrice(string text)
+        {
+            try
+            {
+                System.Globalization.NumberFormatInfo numberFormat = (System.Globalization.NumberFormatInfo)selectedCulture.NumberFormat.Clone();
+                if (!MainWindow.UseSystemSep)
+                {
+                    numberFormat.NumberDecimalSeparator = MainWindow.DecimalSep;
+                    numberFormat.NumberGroupSeparator = MainWindow.ThousandSep;
+                }
+                return decimal.TryParse(text, System.Globalization.NumberStyles.Number, numberFormat, out priceD);
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        private void btnCancel_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            if (WindowState == WindowState.Normal)
+            {
+                MainWindow.winSizes.Remove(WinName + "W");
+                MainWindow.winSizes.Remove(WinName + "H");
+                MainWindow.winSizes.Add(WinName + "W", ActualWidth);
+                MainWindow.winSizes.Add(WinName + "H", ActualHeight);
+            }
+        }
+
         #region Sort
         /// <summary>
         /// This reorders MainWindow.TransCategories by Name in place, keeping the same collection
         /// instance so that existing bindings to it stay attached.
         /// </summary>
-        private void SortingCategories()
+        internal static void SortingCategories()
         {
             var tmpList = new ObservableCollection<TransCat>();
             tmpList.Clear();
@@ -56,7 +212,7 @@ namespace obbevan
         /// This reorders MainWindow.Accounts by Name in place, keeping the same collection
         /// instance.
         /// </summary>
-        private void SortingAccounts()
+        internal static void SortingAccounts()
         {
             var tmpList = new ObservableCollection<Account>();
             tmpList.Clear();
@@ -82,7 +238,7 @@ namespace obbevan
         /// The collection is read as it stands, so a number that is returned but not yet added will
         /// be returned again by the next call.
         /// </summary>
-        public int NextFreeTransCatNumber()
+        public static int NextFreeTransCatNumber()
         {
             int newNumber = -1;
             bool identical = true;
@@ -122,7 +278,7 @@ namespace obbevan
         /// This returns the lowest account number not yet used, or -1 when none is free below
         /// 10000.
         /// </summary>
-        public int NextFreeAccountNumber()
+        public static int NextFreeAccountNumber()
         {
             int newNumber = -1;
             bool identical = true;
