@@ -311,7 +311,7 @@ namespace obbevan
                         Date = trans.Date.ToShortDateString(),
                         Category = AddTransferToList(trans.Category, trans.IE),
                         Subcategory = trans.SubCategory,
-                        Price = StringToCurrency(trans.Price),
+                        Incomes = StringToCurrency(trans.Price),
                         Account = trans.Account,
                         Note = trans.Note,
                     });
@@ -325,7 +325,7 @@ namespace obbevan
                         Date = trans.Date.ToShortDateString(),
                         Category = AddTransferToList(trans.Category, trans.IE),
                         Subcategory = trans.SubCategory,
-                        Price = StringToCurrency(trans.Price),
+                        Expenses = StringToCurrency(trans.Price),
                         Account = trans.Account,
                         Note = trans.Note,
                     });

@@ -140,7 +140,7 @@ namespace obbevan
             view.Columns.Add(new GridViewColumn
             {
                 HeaderContainerStyle = (Style)FindResource("GridViewColumnHeaderStyle_Left"),
-                DisplayMemberBinding = new System.Windows.Data.Binding("Subcategory"),
+                DisplayMemberBinding = new System.Windows.Data.Binding("SubCategory"),
                 Header = Text_Subcategory,
                 Width = Double.NaN
             });
@@ -166,7 +166,7 @@ namespace obbevan
             view.Columns.Add(new GridViewColumn
             {
                 HeaderContainerStyle = (Style)FindResource("GridViewColumnHeaderStyle_Left"),
-                DisplayMemberBinding = new System.Windows.Data.Binding("Note"),
+                DisplayMemberBinding = new System.Windows.Data.Binding("Notes"),
                 Header = Text_Notes,
                 Width = Double.NaN
             });
@@ -280,9 +280,8 @@ namespace obbevan
                 if (TempTrans.IE == 0)
                 {
                     // The anonymous objects use the names Incomes, Expenses, SubCategory and
-                    // Notes. The cell templates and the "#" column find their values through these
-                    // names, while the Subcategory and Notes columns bind "Subcategory" and
-                    // "Note", which the objects do not have.
+                    // Notes. The cell templates, the "#" column and the column bindings find their
+                    // values through these names.
                     lviewTrans.Items.Add(new
                     {
                         No = i,
