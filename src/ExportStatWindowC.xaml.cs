@@ -19,6 +19,8 @@ namespace obbevan
     /// Gets the Selected Month value in a string
     /// </summary>
     public string SelectedMonth;
+    // The delimiter of the current export; StringToDecimal keeps it out of the amounts.
+    string delimiter = ",";
 
     public ExportStatWindowC()
     {
@@ -89,34 +91,37 @@ namespace obbevan
     /// </summary>
     private string StringToDecimal(decimal sum)
     {
-      string st = sum.ToString("#,##0");
+      // No group separator, so an amount stays one field; where the culture's decimal mark is part
+      // of the delimiter, the invariant "." is written instead.
+      System.Globalization.NumberFormatInfo format = delimiter.Contains(System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator) ? System.Globalization.NumberFormatInfo.InvariantInfo : System.Globalization.NumberFormatInfo.CurrentInfo;
+      string st = sum.ToString("0", format);
       // Only Dec values 0 to 4 change the format; any other value keeps the whole-number format
-      // set above. Example: 1234.5 with Dec 2 gives "1,234.50" under an en-US culture.
+      // set above. Example: 1234.5 with Dec 2 gives "1234.50".
       switch (MainWindow.Currencies[0].Dec)
       {
         case 0:
           {
-            st = sum.ToString("#,##0");
+            st = sum.ToString("0", format);
             break;
           }
         case 1:
           {
-            st = sum.ToString("#,##0.0");
+            st = sum.ToString("0.0", format);
             break;
           }
         case 2:
           {
-            st = sum.ToString("#,##0.00");
+            st = sum.ToString("0.00", format);
             break;
           }
         case 3:
           {
-            st = sum.ToString("#,##0.000");
+            st = sum.ToString("0.000", format);
             break;
           }
         case 4:
           {
-            st = sum.ToString("#,##0.0000");
+            st = sum.ToString("0.0000", format);
             break;
           }
       }
@@ -148,7 +153,7 @@ namespace obbevan
 
       if (tboxExport.Text != "")
       {
-        string delimiter = ",";
+        delimiter = ",";
         // An empty delimiter box falls back to a comma; any longer text is used as the delimiter
         // unchanged.
         if (tboxSeparator.Text != "")
