@@ -540,9 +540,11 @@ namespace obbevan
                     }
 
                     // BTrans is the hand-off to the caller: after save it always holds exactly
-                    // this one entry.
+                    // this one entry. Fields this window does not show are kept from the base
+                    // transaction being edited.
+                    Transact old = RecWindowS.BTrans.Count == 1 ? RecWindowS.BTrans[0] : new Transact(0, "", 0, DateTime.Today, "", "", "", "", 0, false, "", "", "", "", "", "");
                     RecWindowS.BTrans.Clear();
-                    RecWindowS.BTrans.Add(new Transact(IEType, tboxName.Text, price, DateTime.Today, cat, subCat, acc, tboxNote.Text, 0, false, "", "", "", "", "", ""));
+                    RecWindowS.BTrans.Add(new Transact(IEType, tboxName.Text, price, DateTime.Today, cat, subCat, acc, tboxNote.Text, 0, old.Remind, old.Payee, old.Spender, old.StrforBool, old.Tag1, old.Tag2, old.Tag3));
                     #endregion
 
                     // Batch Transfer

@@ -260,36 +260,36 @@ namespace obbevan
             foreach (Recurrence lTmpRec in MainWindow.Recurrences)
             {
                 lCount++;
-                // Rows use two anonymous shapes with different property names depending on IE. The
-                // cell templates and bindings must name those properties. A recurrence with an IE
-                // other than 0 or 1 gets no row, so list indexes would no longer match
+                // Rows use two anonymous shapes that differ only in PriceI or PriceE, depending on
+                // IE. The cell templates and bindings must name those properties. A recurrence
+                // with an IE other than 0 or 1 gets no row, so list indexes would no longer match
                 // MainWindow.Recurrences.
                 if (lTmpRec.BTrans.IE == 0)
                 {
                     lviewRec.Items.Add(new
                     {
-                        Col1Data = lCount,
-                        Col2Data = lTmpRec.BTrans.Name,
-                        Col3Data = lTmpRec.SDate.ToShortDateString(),
-                        Col4Data = AddTransferToList(lTmpRec.BTrans.Category, lTmpRec.BTrans.IE),
-                        Col5Data = lTmpRec.BTrans.SubCategory,
-                        Col6Data = StringToCurrency(lTmpRec.BTrans.Price),
-                        Col7Data = lTmpRec.BTrans.Account,
-                        Col8Data = lTmpRec.BTrans.Note
+                        RTransNo = lCount,
+                        Name = lTmpRec.BTrans.Name,
+                        SDate = lTmpRec.SDate.ToShortDateString(),
+                        Category = AddTransferToList(lTmpRec.BTrans.Category, lTmpRec.BTrans.IE),
+                        Subcategory = lTmpRec.BTrans.SubCategory,
+                        PriceI = StringToCurrency(lTmpRec.BTrans.Price),
+                        Account = lTmpRec.BTrans.Account,
+                        Note = lTmpRec.BTrans.Note
                     });
                 }
                 if (lTmpRec.BTrans.IE == 1)
                 {
                     lviewRec.Items.Add(new
                     {
-                        YoMoColAli1 = lCount,
-                        YoMoColAli2 = lTmpRec.BTrans.Name,
-                        YoMoColAli3 = lTmpRec.SDate.ToShortDateString(),
-                        YoMoColAli4 = AddTransferToList(lTmpRec.BTrans.Category, lTmpRec.BTrans.IE),
-                        YoMoColAli5 = lTmpRec.BTrans.SubCategory,
-                        YoMoColAli6 = StringToCurrency(lTmpRec.BTrans.Price),
-                        YoMoColAli7 = lTmpRec.BTrans.Account,
-                        YoMoColAli8 = lTmpRec.BTrans.Note
+                        RTransNo = lCount,
+                        Name = lTmpRec.BTrans.Name,
+                        SDate = lTmpRec.SDate.ToShortDateString(),
+                        Category = AddTransferToList(lTmpRec.BTrans.Category, lTmpRec.BTrans.IE),
+                        Subcategory = lTmpRec.BTrans.SubCategory,
+                        PriceE = StringToCurrency(lTmpRec.BTrans.Price),
+                        Account = lTmpRec.BTrans.Account,
+                        Note = lTmpRec.BTrans.Note
                     });
                 }
             }
