@@ -1231,7 +1231,7 @@ namespace obbevan
         /// Sets the window up in the order its handlers need: PriorityList before the priority
         /// combos and the event rows, SetLanguageText before the Fill* methods (it builds the
         /// GridViews they cast and the items whose indexes they test). WinLoaded is set last, so
-        /// the selections made here start no search until both searches run at the end.
+        /// the filter handlers wait until both searches run at the end.
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
@@ -1290,6 +1290,7 @@ namespace obbevan
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            // Kept for "Load previous config" the next time the window opens.
             SaveConfigToMem();
             // Only a normal-state window stores its size. A maximized or minimized window would
             // otherwise save its full-screen or collapsed dimensions.
