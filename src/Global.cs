@@ -336,51 +336,6 @@ namespace obbevan
         /// Calculator memory, kept as decimal like every other amount here.
         /// </summary>
         public static decimal CalcMem = 0;
-
-        // Statics of MainWindow.9.xaml.cs that the statistics, report and monthly chart windows read
-        // (same lines as there; whoever brings MainWindow.9.xaml.cs into the build keeps one copy).
-        //"Needed update or not" flag
-        public static bool needUpdate = false;
-
-        public static DateTime GeneratedCalendarMonth = DateTime.Now;
-
-        public static string GeneratedCalendarAccount = "*";
-
-        public static string AccountStat = "*";
-        public static string AccountRep = "*";
-
-        public static bool tbtnLinesS = false;
-        public static bool tbtnColumnsS = true;
-        public static bool tbtnTrendsS = false;
-        public static bool tbtnTotalS = false;
-
-        // Statics of MainWindow.9.xaml.cs that the main window's dialogs read and set (same lines
-        // as there; whoever brings MainWindow.9.xaml.cs into the build keeps one copy).
-        public static bool activatedOK = false;
-
-        //document printing/exporting visibility
-        public static bool cboxAccountDescription = true;
-        public static bool cboxAccountInitialBalance = true;
-        public static bool cboxAccountNotes = true;
-        public static bool cboxCategoriesName = true;
-        public static bool cboxLimitAmount = true;
-        public static bool cboxTransDescription = true;
-        public static bool cboxTransAmount = true;
-        public static bool cboxTransNotes = true;
-        public static bool cboxEventSubject = true;
-        public static bool cboxEventWhere = true;
-        public static bool cboxEventNotes = true;
-
-        public static bool ShowTransactionsInCalendar = true;
-        public static bool ShowEventsInCalendar = true;
-
-        public static bool AskPWfromSystemTray = false;
-
-        public static bool MintoSystemTray = false;
-        public static bool StartSystemTray = false;
-        public static bool ClosingSystemTray = false;
-
-        public static bool AutocompleteInput = false;
        
     }
 
