@@ -29,9 +29,9 @@ namespace obbevan
         {
             InitializeComponent();
 
-            // Each panel raises its own event when its transaction count changes. The tab header
-            // then shows that count, read from the static fields IncomeTransNumber and
-            // ExpenseTransNumber.
+            // Each panel raises its own event when it lists its categories. The tab header then
+            // shows their count, read from the static fields IncomeTransNumber and
+            // ExpenseTransNumber, as the events tab shows its category count.
             EditCatControlIncome.TabItemUpdateIncomeFromCatControl += new EditCatControlC.TabItemUpdateIncomeHandler(SetTabItemIncome);
             EditCatControlExpense.TabItemUpdateExpenseFromCatControl += new EditCatControlC.TabItemUpdateExpenseHandler(SetTabItemExpense);
             // CategoryType tells each shared panel which kind it edits: 0 for income, 1 for
