@@ -108,11 +108,14 @@ namespace obbevan
                                                 // Remove and insert at the same position replaces
                                                 // the entry in place. Every other index held in
                                                 // TransConn keeps pointing at its own entry.
+                                                // Payee, spender and tags are not in the panel: the
+                                                // entry keeps its own.
+                                                Transact old = MainWindow.Transactions[item.Trans];
                                                 MainWindow.Transactions.RemoveAt(item.Trans);
                                                 // A null date picker converts to DateTime.MinValue.
                                                 // Account and note are written as shown, so clearing
                                                 // them clears the stored values.
-                                                MainWindow.Transactions.Insert(item.Trans, new Transact(IE, tboxName.Text, i, Convert.ToDateTime(dpDate.SelectedDate), tempCategory, tempSubCategory, tempAccount, tboxNote.Text, 0, Convert.ToBoolean(cBoxRemind.IsChecked), "", "", "", "", "", ""));
+                                                MainWindow.Transactions.Insert(item.Trans, new Transact(IE, tboxName.Text, i, Convert.ToDateTime(dpDate.SelectedDate), tempCategory, tempSubCategory, tempAccount, tboxNote.Text, 0, Convert.ToBoolean(cBoxRemind.IsChecked), old.Payee, old.Spender, old.StrforBool, old.Tag1, old.Tag2, old.Tag3));
                                             }
                                         }
                                     }
@@ -305,8 +308,9 @@ namespace obbevan
                                                     {
                                                         TIE = 0;
                                                     }
+                                                    Transact old = MainWindow.Transactions[item.Trans];
                                                     MainWindow.Transactions.RemoveAt(item.Trans);
-                                                    MainWindow.Transactions.Insert(item.Trans, new Transact(TIE, TName, TPrice, d, TCategory, TSubCategory, TAccount, TNote, 0, Remind, "", "", "", "", "", ""));
+                                                    MainWindow.Transactions.Insert(item.Trans, new Transact(TIE, TName, TPrice, d, TCategory, TSubCategory, TAccount, TNote, 0, Remind, old.Payee, old.Spender, old.StrforBool, old.Tag1, old.Tag2, old.Tag3));
 
                                                 }
                                             }
