@@ -71,8 +71,7 @@ namespace obbevan {
     }
 
     /// <summary>
-    /// If a key is missing, that control keeps its XAML text: OK/Cancel on the buttons, and empty
-    /// for the checkboxes and title.
+    /// If a key is missing, that control keeps its English XAML text.
     /// </summary>
     private void SetLanguageText() {
       string tempStr = "";
