@@ -1655,8 +1655,7 @@ namespace obbevan
 
         /// <summary>
         /// Header texts come from the language table. "0451" is used for the save items and "0477"
-        /// for the copy items, with the English text as fallback. If "0477" is missing, the copy
-        /// items reuse the save text.
+        /// for the copy items, each with its English text as fallback.
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
@@ -1673,6 +1672,7 @@ namespace obbevan
             this.CM3.Header = saveChart;
             this.CM4.Header = saveChart;
 
+            saveChart = "Copy Chart to clipboard";
             if (MainWindow.Lang.TryGetValue("0477", out newLang))
                 saveChart = newLang;
 
