@@ -172,6 +172,7 @@ namespace obbevan
             if (ChildCloseFromToolbar == true) // if  StartupLoadWindowC window was open (Project> new, load, option) and you close the main window with the X in the corner the program stays open but the window closes. this way it will close completely.
             {
                 this.Close();
+                return; // the rest of the start needs an open main window
             }
 
             DelUndoRedo();
