@@ -171,6 +171,7 @@ namespace obbevan
             // program completely.
             if (ChildCloseFromToolbar == true) // if  StartupLoadWindowC window was open (Project> new, load, option) and you close the main window with the X in the corner the program stays open but the window closes. this way it will close completely.
             {
+                IsStartWinClose = true; // no document is loaded yet, so Window_Closing must not save over it
                 this.Close();
                 return; // the rest of the start needs an open main window
             }

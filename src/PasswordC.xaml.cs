@@ -5,8 +5,8 @@ namespace obbevan
 {
     /// <summary>
     /// Asks for the password of the document named in tboxDoc. The caller sets
-    /// MainWindow.IsPasswordOK to true before it opens the window; a wrong password or closing
-    /// without OK sets it to false.
+    /// MainWindow.IsPasswordOK to true before it opens the window; only OK with the right password
+    /// leaves it true, so a wrong password or any other way of closing (Alt+F4 too) sets it false.
     /// </summary>
     public partial class PasswordC : Window
     {
@@ -32,14 +32,12 @@ namespace obbevan
             if (MainWindow.Lang.TryGetValue("0102", out temp)) tblockOKBtn.Text = temp;
             if (MainWindow.Lang.TryGetValue("0104", out temp)) tblockCancelBtn.Text = temp;
             pboxPassword.Focus();
+            MainWindow.IsPasswordOK = false;
         }
 
         private void btnOk_Click(object sender, RoutedEventArgs e)
         {
-            if (pboxPassword.Password != MainWindow.docPW)
-            {
-                MainWindow.IsPasswordOK = false;
-            }
+            MainWindow.IsPasswordOK = pboxPassword.Password == MainWindow.docPW;
             this.Close();
         }
 

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 
@@ -5,7 +6,8 @@ namespace obbevan
 {
     /// <summary>
     /// The start window: each button sets one of MainWindow's start flags and closes; the main
-    /// window acts on the flag. Closing with the window's own X sets none.
+    /// window acts on the flag. Closing it any other way (its X, Alt+F4) is Exit, because no
+    /// document is loaded yet.
     /// </summary>
     public partial class StartupLoadWindowC : Window
     {
@@ -53,6 +55,14 @@ namespace obbevan
         {
             MainWindow.IsStartWinClose = true;
             this.Close();
+        }
+
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+            if (!MainWindow.IsStartWinNew && !MainWindow.IsStartWinLoad && !MainWindow.IsStartWinLoadLast)
+            {
+                MainWindow.IsStartWinClose = true;
+            }
         }
     }
 }
