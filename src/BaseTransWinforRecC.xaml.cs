@@ -548,9 +548,8 @@ namespace obbevan
                     #endregion
 
                     // Batch Transfer
+                    RecWindowS.needInverse = false;
                     if (cboxTransfer.IsChecked == true) {
-                        // These fields are set only when transfer is checked; otherwise they keep
-                        // whatever values they held before.
                         RecWindowS.acc_inv = accTo;
                         RecWindowS.ie_inv = IEType_inv;
                         RecWindowS.needInverse = true;
