@@ -102,21 +102,6 @@ namespace obbevan
         }
 
         /// <summary>
-        /// Lowest category number from 1 to 9999 no category uses (as ImportWindowQIFC.NextFreeTransCatNumber), or -1.
-        /// </summary>
-        private int NextFreeTransCatNumber()
-        {
-            for (int i = 1; i < 10000; i++)
-            {
-                if (!MainWindow.TransCategories.Any(cat => cat.Number == i))
-                {
-                    return i;
-                }
-            }
-            return -1;
-        }
-
-        /// <summary>
         /// Shows a warning and returns false for an empty name or one that already exists under parent.
         /// </summary>
         private bool CheckName(string name, int parent)
@@ -147,16 +132,6 @@ namespace obbevan
             MainWindow.NeedDocumentSave = true;
             MainWindow.IsCatChange = true;
             MainWindow.needUpdate = true;
-        }
-
-        private void SortingCategories()
-        {
-            List<TransCat> sorted = MainWindow.TransCategories.OrderBy(x => x.Name).ToList();
-            MainWindow.TransCategories.Clear();
-            foreach (TransCat cat in sorted)
-            {
-                MainWindow.TransCategories.Add(cat);
-            }
         }
 
         /// <summary>
@@ -304,8 +279,8 @@ namespace obbevan
             string name = txtbCat.Text;
             if (CheckName(name, 0))
             {
-                MainWindow.TransCategories.Add(new TransCat(CategoryType, NextFreeTransCatNumber(), 0, name));
-                SortingCategories();
+                MainWindow.TransCategories.Add(new TransCat(CategoryType, ImportWindowQIFC.NextFreeTransCatNumber(), 0, name));
+                ImportWindowQIFC.SortingCategories();
                 SetChanged();
                 Reload(name, "");
             }
@@ -323,7 +298,7 @@ namespace obbevan
                     TransCat old = MainWindow.TransCategories[i];
                     MainWindow.TransCategories[i] = new TransCat(old.CategoryType, old.Number, old.Parent, name);
                     RenameInTransactions(oldName, "", 0, name, "");
-                    SortingCategories();
+                    ImportWindowQIFC.SortingCategories();
                     SetChanged();
                     Reload(name, "");
                 }
@@ -357,8 +332,8 @@ namespace obbevan
                 string name = txtbSubCat.Text;
                 if (CheckName(name, CatNumber(category, 0)))
                 {
-                    MainWindow.TransCategories.Add(new TransCat(CategoryType, NextFreeTransCatNumber(), CatNumber(category, 0), name));
-                    SortingCategories();
+                    MainWindow.TransCategories.Add(new TransCat(CategoryType, ImportWindowQIFC.NextFreeTransCatNumber(), CatNumber(category, 0), name));
+                    ImportWindowQIFC.SortingCategories();
                     SetChanged();
                     Reload(category, name);
                 }
@@ -379,7 +354,7 @@ namespace obbevan
                     TransCat old = MainWindow.TransCategories[i];
                     MainWindow.TransCategories[i] = new TransCat(old.CategoryType, old.Number, old.Parent, name);
                     RenameInTransactions(category, oldName, 1, category, name);
-                    SortingCategories();
+                    ImportWindowQIFC.SortingCategories();
                     SetChanged();
                     Reload(category, name);
                 }
