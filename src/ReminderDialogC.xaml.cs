@@ -62,7 +62,7 @@ namespace obbevan
         /// order. OrderBy is stable, so transactions on the same date keep their previous relative
         /// order.
         /// </summary>
-        private void SortTransactions()
+        internal static void SortTransactions()
         {
             ObservableCollection<Transact> sortedTransactions = new ObservableCollection<Transact>();
             sortedTransactions.Clear();

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using Microsoft.Win32;
 using System.Windows.Controls;
 using System.Linq;
+using static obbevan.ReminderDialogC;
 
 namespace obbevan
 {

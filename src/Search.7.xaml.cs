@@ -315,20 +315,6 @@ namespace obbevan
             }
         }
 
-        /// <summary>
-        /// Twin of ReminderDialogC.SortTransactions: replaces MainWindow.Transactions with a
-        /// date-ordered copy (OrderBy is stable).
-        /// </summary>
-        private void SortTransactions()
-        {
-            ObservableCollection<Transact> sortedTransactions = new ObservableCollection<Transact>();
-            foreach (Transact _Trans in MainWindow.Transactions.OrderBy(Transact => Transact.Date))
-            {
-                sortedTransactions.Add(_Trans);
-            }
-            MainWindow.Transactions = sortedTransactions;
-        }
-
         private static DataTemplate RightAlignTemplate(string path)
         {
             FrameworkElementFactory text = new FrameworkElementFactory(typeof(TextBlock));
