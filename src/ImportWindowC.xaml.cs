@@ -135,20 +135,7 @@ namespace obbevan
         /// </summary>
         private bool ConvertablePrice(string text)
         {
-            try
-            {
-                NumberFormatInfo numberFormat = (NumberFormatInfo)selectedCulture.NumberFormat.Clone();
-                if (!MainWindow.UseSystemSep)
-                {
-                    numberFormat.NumberDecimalSeparator = MainWindow.DecimalSep;
-                    numberFormat.NumberGroupSeparator = MainWindow.ThousandSep;
-                }
-                return decimal.TryParse(text, NumberStyles.Number, numberFormat, out priceD);
-            }
-            catch
-            {
-                return false;
-            }
+            return ParsePrice(selectedCulture, text, out priceD);
         }
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)

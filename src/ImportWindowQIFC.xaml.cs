@@ -147,15 +147,25 @@ namespace obbevan
         /// </summary>
         private bool ConvertablePrice(string text)
         {
+            return ParsePrice(selectedCulture, text, out priceD);
+        }
+
+        /// <summary>
+        /// The price rule of both imports: the culture's number format, with the separators of the
+        /// "Date and currency format" settings when the system separators are off.
+        /// </summary>
+        internal static bool ParsePrice(System.Globalization.CultureInfo culture, string text, out decimal price)
+        {
+            price = 0;
             try
             {
-                System.Globalization.NumberFormatInfo numberFormat = (System.Globalization.NumberFormatInfo)selectedCulture.NumberFormat.Clone();
+                System.Globalization.NumberFormatInfo numberFormat = (System.Globalization.NumberFormatInfo)culture.NumberFormat.Clone();
                 if (!MainWindow.UseSystemSep)
                 {
                     numberFormat.NumberDecimalSeparator = MainWindow.DecimalSep;
                     numberFormat.NumberGroupSeparator = MainWindow.ThousandSep;
                 }
-                return decimal.TryParse(text, System.Globalization.NumberStyles.Number, numberFormat, out priceD);
+                return decimal.TryParse(text, System.Globalization.NumberStyles.Number, numberFormat, out price);
             }
             catch
             {
