@@ -52,6 +52,7 @@ namespace obbevan
             {
                 MainWindow.docPW = pboxPassword.Password;
                 MainWindow.NeedDocumentSave = true;
+                MainWindow.needUpdate = true;
             }
             this.Close();
         }

@@ -1032,8 +1032,8 @@ namespace obbevan
                                 }
                                 if (TPriority != MainWindow.Events[item.Trans].Priority)
                                 {
-                                    // Differing priorities fall back to 0, and priority 0 is then
-                                    // left unselected below.
+                                    // Differing priorities fall back to 0, the blank item, which keeps
+                                    // each event's own priority.
                                     TPriority = 0;
                                 }
                                 if (TWhere != MainWindow.Events[item.Trans].Where)
@@ -1070,10 +1070,7 @@ namespace obbevan
                 {
                     cmbCategory1.SelectedValue = TCategory;
                 }
-                if (TPriority != 0)
-                {
-                    cboxPriority1.SelectedValue = TPriority;
-                }
+                cboxPriority1.SelectedIndex = TPriority;
                 cmbWhere.Text = TWhere;
                 tboxNote1.Text = TNote;
             }

@@ -134,8 +134,8 @@ namespace obbevan {
                                         priority = selectedPriority;
                                     }
                                     string selectedWhere = "";
-                                    if (this.cmbWhere.SelectedValue != null) {
-                                        selectedWhere = this.cmbWhere.SelectedValue.ToString();
+                                    if (this.cmbWhere.Text != null) {
+                                        selectedWhere = this.cmbWhere.Text;
                                     }
                                     if (!IsEventWhereModified) {
                                         if (selectedWhere != "") {

@@ -336,6 +336,7 @@ namespace obbevan
 
             Grid root = MakeGrid(2, 1);
             root.RowDefinitions[0].Height = GridLength.Auto;
+            root.RowDefinitions[1].Height = new GridLength(1, GridUnitType.Star);
 
             Grid titleBar = new Grid();
             titleBar.MouseLeftButtonDown += OnDragMoveWindow;
@@ -361,6 +362,7 @@ namespace obbevan
             // Three equal columns: search criteria, results list and the details editor, in that
             // order.
             Grid tab = MakeGrid(1, 3);
+            tab.RowDefinitions[0].Height = new GridLength(1, GridUnitType.Star);
 
             StackPanel criteria = new StackPanel();
             tblockSetup = new TextBlock { Text = "Search criteria" };
@@ -615,6 +617,7 @@ namespace obbevan
         {
             // Same three-column layout as the transactions tab: criteria, results, details.
             Grid tab = MakeGrid(1, 3);
+            tab.RowDefinitions[0].Height = new GridLength(1, GridUnitType.Star);
 
             StackPanel criteria = new StackPanel();
             tblockSetup2 = new TextBlock { Text = "Search criteria" };
