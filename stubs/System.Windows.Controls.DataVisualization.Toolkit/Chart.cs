@@ -62,7 +62,7 @@ namespace System.Windows.Controls.DataVisualization.Charting
         {
             public string Title;
             public Brush Brush;
-            public bool Column, Pie, Dots = true;
+            public bool Column, Pie, Dots = true, TextKeys;
             public List<KeyValuePair<string, double>> Points;
         }
 
@@ -75,7 +75,7 @@ namespace System.Windows.Controls.DataVisualization.Charting
         protected override void OnRender(DrawingContext dc)
         {
             var size = RenderSize;
-            if (Background != null) dc.DrawRectangle(Background, null, new Rect(size));
+            dc.DrawRectangle(Background ?? Brushes.White, null, new Rect(size));
             var data = Collect();
             var area = new Rect(8, 8, Math.Max(0, size.Width - 16), Math.Max(0, size.Height - 16));
             if (Title != null)
@@ -117,7 +117,7 @@ namespace System.Windows.Controls.DataVisualization.Charting
             foreach (var s in _series)
             {
                 IEnumerable items; string ip, dp; Style style = null;
-                var d = new SeriesData { Title = "Series " + (result.Count + 1) };
+                var d = new SeriesData();
                 var line = s as LineSeries; var col = s as ColumnSeries; var pie = s as PieSeries;
                 if (line != null) { items = line.ItemsSource; ip = line.IndependentValuePath; dp = line.DependentValuePath; style = line.DataPointStyle; if (line.Title != null) d.Title = line.Title.ToString(); }
                 else if (col != null) { items = col.ItemsSource; ip = col.IndependentValuePath; dp = col.DependentValuePath; style = col.DataPointStyle; d.Column = true; if (col.Title != null) d.Title = col.Title.ToString(); }
@@ -131,7 +131,11 @@ namespace System.Windows.Controls.DataVisualization.Charting
                 d.Points = new List<KeyValuePair<string, double>>();
                 if (items != null)
                     foreach (var item in items)
-                        d.Points.Add(new KeyValuePair<string, double>(Convert.ToString(Resolve(item, ip), CultureInfo.CurrentCulture), ToDouble(Resolve(item, dp))));
+                    {
+                        var iv = Resolve(item, ip);
+                        d.TextKeys |= iv is string;
+                        d.Points.Add(new KeyValuePair<string, double>(Convert.ToString(iv, CultureInfo.CurrentCulture), ToDouble(Resolve(item, dp))));
+                    }
                 result.Add(d);
             }
             return result;
@@ -182,7 +186,7 @@ namespace System.Windows.Controls.DataVisualization.Charting
             if (!fixedMax) max = Math.Ceiling(max / step) * step;
 
             bool showY = yAxis == null || yAxis.Visibility == Visibility.Visible;
-            bool showX = xAxis == null || xAxis.Visibility == Visibility.Visible;
+            bool showX = xAxis == null || xAxis.Visibility == Visibility.Visible || data.Any(s => s.TextKeys);
             object fmt;
             string format = yAxis != null && FindSetter(yAxis.AxisLabelStyle, AxisLabel.StringFormatProperty, out fmt) && fmt is string ? (string)fmt : "{0:#,##0.##}";
             var ticks = new List<double>();
@@ -191,7 +195,8 @@ namespace System.Windows.Controls.DataVisualization.Charting
             double left = showY && tickTexts.Count > 0 ? tickTexts.Max(t => t.Width) + 6 : 0;
             FormattedText yTitle = showY && yAxis != null && yAxis.Title != null ? Text(yAxis.Title.ToString(), FontSize, true) : null;
             if (yTitle != null) left += yTitle.Height + 4;
-            var plot = Shrink(area, 6, left, 6, showX ? FontSize * 1.8 : 4);
+            var labels = cats.Select(c => Text(c, FontSize, false)).ToList();
+            var plot = Shrink(area, 6, left, 6, showX && labels.Count > 0 ? labels.Max(l => l.Height) + 6 : 4);
             if (plot.Width <= 0 || plot.Height <= 0) return;
             Func<double, double> Y = v => plot.Bottom - (v - min) / (max - min) * plot.Height;
 
@@ -216,7 +221,6 @@ namespace System.Windows.Controls.DataVisualization.Charting
             double slot = plot.Width / cats.Count;
             if (showX)
             {
-                var labels = cats.Select(c => Text(c, FontSize, false)).ToList();
                 int every = Math.Max(1, (int)Math.Ceiling((labels.Max(l => l.Width) + 8) / slot));
                 for (int i = 0; i < labels.Count; i += every)
                     dc.DrawText(labels[i], new Point(plot.Left + (i + 0.5) * slot - labels[i].Width / 2, plot.Bottom + 3));
