@@ -242,6 +242,12 @@ namespace obbevan
                     }
                 }
             }
+            else
+            {
+                // No layout file (first start): the calendar, statistics and reports open on today's month.
+                todaySelectedMonthDiff = (DateTime.Today.Year - BaseDateforLayout.Year) * 12 + (DateTime.Today.Month - BaseDateforLayout.Month);
+                todaySelectedMonthDiffStatB = todaySelectedMonthDiffStatE = todaySelectedMonthDiffRepB = todaySelectedMonthDiffRepE = todaySelectedMonthDiff;
+            }
             // This block assigns the version again from the same file, so it still equals "1.2.0"
             // afterwards and the "2.0.0" block below does not also run.
             if (SavedLayoutFileProgramVersionNumber == "1.2.0")
