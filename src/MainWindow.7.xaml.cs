@@ -942,8 +942,10 @@ namespace obbevan
 
             // Alt+T or Insert opens quick transaction entry. The loop repeats while the dialog
             // leaves SaveAndAnother set. The flag is reset at the start of each pass, so the loop
-            // ends unless the dialog sets it again.
-            if (e.Key == Key.T && ((Keyboard.Modifiers & ModifierKeys.Alt) == ModifierKeys.Alt) || e.Key == Key.Insert)
+            // ends unless the dialog sets it again. With Alt held WPF reports Key.System and puts
+            // the letter in SystemKey.
+            Key altKey = e.Key == Key.System ? e.SystemKey : e.Key;
+            if (altKey == Key.T && ((Keyboard.Modifiers & ModifierKeys.Alt) == ModifierKeys.Alt) || e.Key == Key.Insert)
             {
                 do
                 {
@@ -977,7 +979,7 @@ namespace obbevan
 
             // Alt+V does the same for quick events, using the same SaveAndAnother loop and update
             // flag.
-            if (e.Key == Key.V && ((Keyboard.Modifiers & ModifierKeys.Alt) == ModifierKeys.Alt))
+            if (altKey == Key.V && ((Keyboard.Modifiers & ModifierKeys.Alt) == ModifierKeys.Alt))
             {
                 do
                 {
