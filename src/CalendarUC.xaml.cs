@@ -114,10 +114,10 @@ namespace obbevan
             DayOfWeek selectedFirstDay = System.DayOfWeek.Sunday;
 
             if (MainWindow.ReservedProgramIntParam2 == 1) { selectedFirstDay = System.DayOfWeek.Monday; }
-            int givenCalendarDateFirstDayweekOfYear = ci.Calendar.GetWeekOfYear(givenCalendarDateFirstDay, dfi.CalendarWeekRule, selectedFirstDay);
+            int givenCalendarDateFirstDayweekOfYear = ci.Calendar.GetWeekOfYear(givenCalendarDateFirstDay, System.Globalization.CalendarWeekRule.FirstDay, selectedFirstDay);
 
             DateTime givenCalendarDateLastDay = calendarMonthlastDay;
-            int givenCalendarDateLastDayweekOfYear = ci.Calendar.GetWeekOfYear(givenCalendarDateLastDay, dfi.CalendarWeekRule, selectedFirstDay);
+            int givenCalendarDateLastDayweekOfYear = ci.Calendar.GetWeekOfYear(givenCalendarDateLastDay, System.Globalization.CalendarWeekRule.FirstDay, selectedFirstDay);
 
             // A zero week count means the grid has never been drawn. On a redraw, every child
             // after the first seven is removed; those seven are the day-name headers from the
@@ -129,7 +129,8 @@ namespace obbevan
             }
            
             
-            // Rows are counted from the week-of-year numbers of the month's first and last day.
+            // Rows are counted from the week-of-year numbers of the month's first and last day,
+            // taken with the FirstDay rule so that they rise through each year.
             // Example: a month whose first day falls in week 14 and last day in week 18 gets 18 -
             // 14 + 1 = 5 rows. The value is kept so the next redraw knows how many week rows to
             // remove.

@@ -26,6 +26,10 @@ namespace obbevan
         public static string transferCategory = "";
         public static string transferSubCategory = "";
 
+        // The categories listed in lstbCat, in its order: a transfer category's entry carries a
+        // suffix, so an entry's category is found by its index.
+        private List<TransCat> listedCats = new List<TransCat>();
+
         public EditCatControlC()
         {
             InitializeComponent();
@@ -38,23 +42,27 @@ namespace obbevan
             if (MainWindow.Lang.TryGetValue("9904", out localValue)) { tblockSubCat.Text = localValue; }
             if (MainWindow.Lang.TryGetValue("1004", out localValue)) { tblockAddCatBtn.Text = localValue; tblockAddSubCatBtn.Text = localValue; }
             if (MainWindow.Lang.TryGetValue("1005", out localValue)) { tblockDelCatBtn.Text = localValue; tblockDelSubCatBtn.Text = localValue; }
+            if (MainWindow.Lang.TryGetValue("2330", out localValue)) { cboxTransfer.Content = localValue; }
 
             LoadCat();
         }
 
         /// <summary>
-        /// Lists the categories (Parent 0) of CategoryType without the transfer ones, and shows
-        /// their count in the tab header of EditCatC.
+        /// Lists the categories (Parent 0) of CategoryType, transfer categories (numbered above
+        /// 10000) with the " (Transfer)" suffix the other windows use, and shows their count in
+        /// the tab header of EditCatC.
         /// </summary>
         public void LoadCat()
         {
             lstbCat.Items.Clear();
             lstbSubCat.Items.Clear();
+            listedCats.Clear();
             foreach (TransCat cat in MainWindow.TransCategories)
             {
-                if (cat.CategoryType == CategoryType && cat.Parent == 0 && cat.Number <= 10000)
+                if (cat.CategoryType == CategoryType && cat.Parent == 0)
                 {
-                    lstbCat.Items.Add(cat.Name);
+                    lstbCat.Items.Add(cat.Number > 10000 ? cat.Name + " (Transfer)" : cat.Name);
+                    listedCats.Add(cat);
                 }
             }
 
@@ -75,7 +83,7 @@ namespace obbevan
             lstbSubCat.Items.Clear();
             if (lstbCat.SelectedItem != null)
             {
-                int parent = CatNumber(lstbCat.SelectedItem.ToString(), 0);
+                int parent = SelectedCat().Number;
                 foreach (TransCat cat in MainWindow.TransCategories)
                 {
                     if (cat.Parent == parent)
@@ -84,6 +92,49 @@ namespace obbevan
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The selected category of lstbCat, or null.
+        /// </summary>
+        private TransCat SelectedCat()
+        {
+            return lstbCat.SelectedIndex == -1 ? null : listedCats[lstbCat.SelectedIndex];
+        }
+
+        /// <summary>
+        /// The category and, for a transfer category, the other type's transfer category of the
+        /// same name: a transfer pair is renamed and deleted together.
+        /// </summary>
+        private static List<TransCat> WithPair(TransCat category)
+        {
+            return MainWindow.TransCategories.Where(cat => cat == category || category.Number > 10000 && cat.Number > 10000
+                && cat.Parent == 0 && cat.Name == category.Name && cat.CategoryType != category.CategoryType).ToList();
+        }
+
+        /// <summary>
+        /// Removes the limits of removed categories; limits are matched by number, so a category
+        /// given a freed number later would take the old limit over.
+        /// </summary>
+        private static void RemoveLimits(List<TransCat> removed)
+        {
+            foreach (Limit limit in MainWindow.Limits.Where(limit => removed.Any(cat => cat.Number == limit.CatNumber)).ToList())
+            {
+                MainWindow.Limits.Remove(limit);
+            }
+        }
+
+        /// <summary>
+        /// Lowest number above 10000 that no category uses; transfer categories are numbered there.
+        /// </summary>
+        private static int NextFreeTransferNumber()
+        {
+            int number = 10001;
+            while (MainWindow.TransCategories.Any(cat => cat.Number == number))
+            {
+                number++;
+            }
+            return number;
         }
 
         /// <summary>
@@ -102,9 +153,10 @@ namespace obbevan
         }
 
         /// <summary>
-        /// Shows a warning and returns false for an empty name or one that already exists under parent.
+        /// Shows a warning and returns false for an empty name or one that already exists under
+        /// parent, or for a transfer pair (bothTypes) as a category of either type.
         /// </summary>
-        private bool CheckName(string name, int parent)
+        private bool CheckName(string name, int parent, bool bothTypes)
         {
             string msg1 = "This category name is already exists.";
             string msg2 = "Warning";
@@ -119,7 +171,7 @@ namespace obbevan
                 MessageBox.Show(msg3, msg2, MessageBoxButton.OK, MessageBoxImage.Warning);
                 return false;
             }
-            if (CatNumber(name, parent) != -1)
+            if (CatNumber(name, parent) != -1 || bothTypes && MainWindow.TransCategories.Any(cat => cat.Parent == 0 && cat.Name == name))
             {
                 MessageBox.Show(msg1, msg2, MessageBoxButton.OK, MessageBoxImage.Warning);
                 return false;
@@ -140,7 +192,7 @@ namespace obbevan
         private void Reload(string category, string subCategory)
         {
             LoadCat();
-            lstbCat.SelectedItem = category;
+            lstbCat.SelectedIndex = listedCats.FindIndex(cat => cat.Name == category);
             if (subCategory != "")
             {
                 lstbSubCat.SelectedItem = subCategory;
@@ -163,22 +215,23 @@ namespace obbevan
         }
 
         /// <summary>
-        /// True when the transaction uses the category (catorSubcat 0) or its subcategory (1).
+        /// True when the transaction of type ie uses the category (catorSubcat 0) or its subcategory (1).
         /// </summary>
-        private bool Uses(Transact t, string category, string subCategory, byte catorSubcat)
+        private static bool Uses(Transact t, byte ie, string category, string subCategory, byte catorSubcat)
         {
-            return t.IE == CategoryType && t.Category == category && (catorSubcat != 1 || t.SubCategory == subCategory);
+            return t.IE == ie && t.Category == category && (catorSubcat != 1 || t.SubCategory == subCategory);
         }
 
         /// <summary>
-        /// Gives the transactions and recurrence templates that use the category (or subcategory) the new names.
+        /// Gives the transactions and recurrence templates of type ie that use the category (or
+        /// subcategory) the new names.
         /// </summary>
-        private void RenameInTransactions(string category, string subCategory, byte catorSubcat, string newCategory, string newSubCategory)
+        private static void RenameInTransactions(byte ie, string category, string subCategory, byte catorSubcat, string newCategory, string newSubCategory)
         {
             for (int i = 0; i < MainWindow.Transactions.Count; i++)
             {
                 Transact t = MainWindow.Transactions[i];
-                if (Uses(t, category, subCategory, catorSubcat))
+                if (Uses(t, ie, category, subCategory, catorSubcat))
                 {
                     MainWindow.Transactions[i] = WithCategory(t, newCategory, catorSubcat == 1 ? newSubCategory : t.SubCategory);
                 }
@@ -186,7 +239,7 @@ namespace obbevan
             for (int i = 0; i < MainWindow.Recurrences.Count; i++)
             {
                 Recurrence r = MainWindow.Recurrences[i];
-                if (Uses(r.BTrans, category, subCategory, catorSubcat))
+                if (Uses(r.BTrans, ie, category, subCategory, catorSubcat))
                 {
                     MainWindow.Recurrences[i] = WithBTrans(r, WithCategory(r.BTrans, newCategory, catorSubcat == 1 ? newSubCategory : r.BTrans.SubCategory));
                 }
@@ -194,13 +247,13 @@ namespace obbevan
         }
 
         /// <summary>
-        /// Returns true when the category (or subcategory) may be removed: no transaction uses it,
-        /// or DelTransListByCatSubCatC was confirmed, and then its transactions and recurrence
-        /// templates are moved to the chosen category or dropped.
+        /// Returns true when the category (or subcategory) of type ie may be removed: no transaction
+        /// uses it, or DelTransListByCatSubCatC was confirmed, and then its transactions and
+        /// recurrence templates are moved to the chosen category or dropped.
         /// </summary>
-        private bool PurgeTransListByDelCat(string category, string subCategory, byte catorSubcat)
+        private bool PurgeTransListByDelCat(byte ie, string category, string subCategory, byte catorSubcat)
         {
-            if (!MainWindow.Transactions.Any(t => Uses(t, category, subCategory, catorSubcat)))
+            if (!MainWindow.Transactions.Any(t => Uses(t, ie, category, subCategory, catorSubcat)))
             {
                 return true;
             }
@@ -210,7 +263,7 @@ namespace obbevan
             double aDouble = 0;
             if (MainWindow.winSizes.TryGetValue(delWin.WinName + "W", out aDouble)) { delWin.Width = aDouble; }
             if (MainWindow.winSizes.TryGetValue(delWin.WinName + "H", out aDouble)) { delWin.Height = aDouble; }
-            delWin.CategoryType = CategoryType;
+            delWin.CategoryType = ie;
             delWin.delCatSubCat = category;
             delWin.delSubCat = subCategory;
             delWin.CatorSubcat = catorSubcat;
@@ -225,11 +278,11 @@ namespace obbevan
             if (transferCategory == "")
             {
                 // drop them
-                foreach (Transact t in MainWindow.Transactions.Where(t => Uses(t, category, subCategory, catorSubcat)).ToList())
+                foreach (Transact t in MainWindow.Transactions.Where(t => Uses(t, ie, category, subCategory, catorSubcat)).ToList())
                 {
                     MainWindow.Transactions.Remove(t);
                 }
-                foreach (Recurrence r in MainWindow.Recurrences.Where(r => Uses(r.BTrans, category, subCategory, catorSubcat)).ToList())
+                foreach (Recurrence r in MainWindow.Recurrences.Where(r => Uses(r.BTrans, ie, category, subCategory, catorSubcat)).ToList())
                 {
                     MainWindow.Recurrences.Remove(r);
                 }
@@ -239,7 +292,7 @@ namespace obbevan
                 // move them (a moved category's subcategory becomes transferSubCategory)
                 for (int i = 0; i < MainWindow.Transactions.Count; i++)
                 {
-                    if (Uses(MainWindow.Transactions[i], category, subCategory, catorSubcat))
+                    if (Uses(MainWindow.Transactions[i], ie, category, subCategory, catorSubcat))
                     {
                         MainWindow.Transactions[i] = WithCategory(MainWindow.Transactions[i], transferCategory, transferSubCategory);
                     }
@@ -247,7 +300,7 @@ namespace obbevan
                 for (int i = 0; i < MainWindow.Recurrences.Count; i++)
                 {
                     Recurrence r = MainWindow.Recurrences[i];
-                    if (Uses(r.BTrans, category, subCategory, catorSubcat))
+                    if (Uses(r.BTrans, ie, category, subCategory, catorSubcat))
                     {
                         MainWindow.Recurrences[i] = WithBTrans(r, WithCategory(r.BTrans, transferCategory, transferSubCategory));
                     }
@@ -260,7 +313,7 @@ namespace obbevan
         {
             if (lstbCat.SelectedItem != null)
             {
-                txtbCat.Text = lstbCat.SelectedItem.ToString();
+                txtbCat.Text = SelectedCat().Name;
             }
             txtbSubCat.Text = "";
             LoadSubCat();
@@ -277,9 +330,20 @@ namespace obbevan
         private void btnAddCat_Click(object sender, RoutedEventArgs e)
         {
             string name = txtbCat.Text;
-            if (CheckName(name, 0))
+            bool transfer = cboxTransfer.IsChecked == true;
+            if (CheckName(name, 0, transfer))
             {
-                MainWindow.TransCategories.Add(new TransCat(CategoryType, ImportWindowQIFC.NextFreeTransCatNumber(), 0, name));
+                if (transfer)
+                {
+                    // A transfer category is an income and an expense category of the name, so
+                    // both entries of a transfer have one.
+                    MainWindow.TransCategories.Add(new TransCat(0, NextFreeTransferNumber(), 0, name));
+                    MainWindow.TransCategories.Add(new TransCat(1, NextFreeTransferNumber(), 0, name));
+                }
+                else
+                {
+                    MainWindow.TransCategories.Add(new TransCat(CategoryType, ImportWindowQIFC.NextFreeTransCatNumber(), 0, name));
+                }
                 ImportWindowQIFC.SortingCategories();
                 SetChanged();
                 Reload(name, "");
@@ -290,14 +354,15 @@ namespace obbevan
         {
             if (lstbCat.SelectedItem != null)
             {
-                string oldName = lstbCat.SelectedItem.ToString();
+                TransCat selected = SelectedCat();
                 string name = txtbCat.Text;
-                if (name != oldName && CheckName(name, 0))
+                if (name != selected.Name && CheckName(name, 0, selected.Number > 10000))
                 {
-                    int i = MainWindow.TransCategories.IndexOf(MainWindow.TransCategories.First(cat => cat.CategoryType == CategoryType && cat.Parent == 0 && cat.Name == oldName));
-                    TransCat old = MainWindow.TransCategories[i];
-                    MainWindow.TransCategories[i] = new TransCat(old.CategoryType, old.Number, old.Parent, name);
-                    RenameInTransactions(oldName, "", 0, name, "");
+                    foreach (TransCat old in WithPair(selected))
+                    {
+                        MainWindow.TransCategories[MainWindow.TransCategories.IndexOf(old)] = new TransCat(old.CategoryType, old.Number, old.Parent, name);
+                        RenameInTransactions(old.CategoryType, old.Name, "", 0, name, "");
+                    }
                     ImportWindowQIFC.SortingCategories();
                     SetChanged();
                     Reload(name, "");
@@ -309,14 +374,15 @@ namespace obbevan
         {
             if (lstbCat.SelectedItem != null)
             {
-                string name = lstbCat.SelectedItem.ToString();
-                if (PurgeTransListByDelCat(name, "", 0))
+                List<TransCat> deleted = WithPair(SelectedCat());
+                if (deleted.All(del => PurgeTransListByDelCat(del.CategoryType, del.Name, "", 0)))
                 {
-                    int number = CatNumber(name, 0);
-                    foreach (TransCat cat in MainWindow.TransCategories.Where(cat => cat.Number == number || cat.Parent == number).ToList())
+                    List<TransCat> removed = MainWindow.TransCategories.Where(cat => deleted.Any(del => cat.Number == del.Number || cat.Parent == del.Number)).ToList();
+                    foreach (TransCat cat in removed)
                     {
                         MainWindow.TransCategories.Remove(cat);
                     }
+                    RemoveLimits(removed);
                     SetChanged();
                     txtbCat.Text = "";
                     LoadCat();
@@ -328,11 +394,11 @@ namespace obbevan
         {
             if (lstbCat.SelectedItem != null)
             {
-                string category = lstbCat.SelectedItem.ToString();
+                string category = SelectedCat().Name;
                 string name = txtbSubCat.Text;
-                if (CheckName(name, CatNumber(category, 0)))
+                if (CheckName(name, SelectedCat().Number, false))
                 {
-                    MainWindow.TransCategories.Add(new TransCat(CategoryType, ImportWindowQIFC.NextFreeTransCatNumber(), CatNumber(category, 0), name));
+                    MainWindow.TransCategories.Add(new TransCat(CategoryType, ImportWindowQIFC.NextFreeTransCatNumber(), SelectedCat().Number, name));
                     ImportWindowQIFC.SortingCategories();
                     SetChanged();
                     Reload(category, name);
@@ -344,16 +410,16 @@ namespace obbevan
         {
             if (lstbCat.SelectedItem != null && lstbSubCat.SelectedItem != null)
             {
-                string category = lstbCat.SelectedItem.ToString();
-                int parent = CatNumber(category, 0);
+                string category = SelectedCat().Name;
+                int parent = SelectedCat().Number;
                 string oldName = lstbSubCat.SelectedItem.ToString();
                 string name = txtbSubCat.Text;
-                if (name != oldName && CheckName(name, parent))
+                if (name != oldName && CheckName(name, parent, false))
                 {
                     int i = MainWindow.TransCategories.IndexOf(MainWindow.TransCategories.First(cat => cat.Parent == parent && cat.Name == oldName));
                     TransCat old = MainWindow.TransCategories[i];
                     MainWindow.TransCategories[i] = new TransCat(old.CategoryType, old.Number, old.Parent, name);
-                    RenameInTransactions(category, oldName, 1, category, name);
+                    RenameInTransactions(CategoryType, category, oldName, 1, category, name);
                     ImportWindowQIFC.SortingCategories();
                     SetChanged();
                     Reload(category, name);
@@ -365,12 +431,14 @@ namespace obbevan
         {
             if (lstbCat.SelectedItem != null && lstbSubCat.SelectedItem != null)
             {
-                string category = lstbCat.SelectedItem.ToString();
+                string category = SelectedCat().Name;
                 string name = lstbSubCat.SelectedItem.ToString();
-                if (PurgeTransListByDelCat(category, name, 1))
+                if (PurgeTransListByDelCat(CategoryType, category, name, 1))
                 {
-                    int parent = CatNumber(category, 0);
-                    MainWindow.TransCategories.Remove(MainWindow.TransCategories.First(cat => cat.Parent == parent && cat.Name == name));
+                    int parent = SelectedCat().Number;
+                    TransCat removed = MainWindow.TransCategories.First(cat => cat.Parent == parent && cat.Name == name);
+                    MainWindow.TransCategories.Remove(removed);
+                    RemoveLimits(new List<TransCat> { removed });
                     SetChanged();
                     Reload(category, "");
                 }

@@ -90,8 +90,11 @@ namespace Microsoft.Windows.Controls
             return value;
         }
 
+        // A step by the arrows moves focus into the text box, so the box's LostFocus follows when
+        // the user moves on.
         private void Step(int delta)
         {
+            (GetTemplateChild("PART_TextBox") as UIElement)?.Focus();
             long next = (long)(Value ?? 0) + delta;
             if (next >= int.MinValue && next <= int.MaxValue) SetCurrentValue(ValueProperty, (int)next);
         }
