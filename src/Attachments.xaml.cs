@@ -1054,6 +1054,7 @@ namespace obbevan
             if (e.Key == Key.Insert)
             {
                 btnAdd_Click(this, null);
+                e.Handled = true;
             }
         }
 
