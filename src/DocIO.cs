@@ -187,9 +187,8 @@ namespace obbevan
         }
 
         /// <summary>
-        /// Reads the same four-field groups as the attached-file reader, but it stops at the first
-        /// group whose type is not 1. It also begins at beginPos, so the first group there decides
-        /// whether any links are read.
+        /// Reads the same four-field groups as the attached-file reader, but it skips groups of
+        /// type 0 and stops at the first group whose type is neither 0 nor 1. It begins at beginPos.
         /// </summary>
         public static System.Collections.ObjectModel.ObservableCollection<Links> ConvertDocLinetoLinkList(string line, int beginPos)
         {
@@ -199,8 +198,11 @@ namespace obbevan
 
             for (int i = beginPos; i < wordsList.Count - 3; i += 4)
             {
-                if (!byte.TryParse(wordsList[i], out objectType) || (objectType != (byte)1))
+                if (!byte.TryParse(wordsList[i], out objectType) || (objectType > (byte)1))
                     break;
+
+                if (objectType == (byte)0)
+                    continue;
 
                 watList.Add(new Links(Convert.ToByte(wordsList[i]), wordsList[i + 1], wordsList[i + 2], wordsList[i + 3].Replace(MainWindow.NewLineReplacementText, System.Environment.NewLine)));
             }
