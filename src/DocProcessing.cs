@@ -103,7 +103,7 @@ namespace obbevan
                         // Blocks start every 7*Occurrences days from SDate. With Occurrences 2,
                         // blocks begin on days 0, 14, 28 and so on.
                         sDate2 = sDate.AddDays(7 * i * enterRec.Occurrences);
-                    } while (IsInInterval(enterRec, k + 1, sDate2));
+                    } while (IsInInterval(enterRec, k, sDate2));
                 }
 
                 // Monthly. No2 == 0 means a fixed day of the month, shifted for weekends by Month.
@@ -225,7 +225,7 @@ namespace obbevan
 
                         i++;
                         sDate2 = sDate.AddDays(7 * i * enterRec.Occurrences);
-                    } while (IsInInterval(enterRec, k + 1, sDate2));
+                    } while (IsInInterval(enterRec, k, sDate2));
                 }
 
                 if (enterRec.RPattern == 2)
