@@ -143,6 +143,16 @@ namespace obbevan
             cboxEncoding.SelectedValue = "UTF-8";
         }
 
+        private static string CsvField(object value, string delimiter)
+        {
+            string s = Convert.ToString(value);
+            if (s.Contains(delimiter) || s.Contains("\"") || s.Contains("\n") || s.Contains("\r"))
+            {
+                return "\"" + s.Replace("\"", "\"\"") + "\"";
+            }
+            return s;
+        }
+
         private void btnBrowse_Click(object sender, RoutedEventArgs e)
         {
             saveFileDlg.DefaultExt = ".txt";
@@ -276,11 +286,11 @@ namespace obbevan
                                 {
                                     times = -1;//paying
                                 }
-                                // Fields are joined as they are, so a value that contains the
-                                // delimiter will split into extra columns when read back. The date
-                                // and the price follow the current culture's formatting.
-                                file.WriteLine(T.Name + delimiter + T.Category + delimiter + T.SubCategory + delimiter + T.Date.ToShortDateString() +
-                                   delimiter + (T.Price * times) + delimiter + T.Account + delimiter + T.Note);
+                                // A field that contains the delimiter, a quote or a line break is
+                                // enclosed in quotes. The date and the price follow the current
+                                // culture's formatting.
+                                file.WriteLine(CsvField(T.Name, delimiter) + delimiter + CsvField(T.Category, delimiter) + delimiter + CsvField(T.SubCategory, delimiter) + delimiter + CsvField(T.Date.ToShortDateString(), delimiter) +
+                                   delimiter + CsvField(T.Price * times, delimiter) + delimiter + CsvField(T.Account, delimiter) + delimiter + CsvField(T.Note, delimiter));
                             }
                         }
                     }
@@ -299,8 +309,8 @@ namespace obbevan
                                 {
                                     times = -1;//paying
                                 }
-                                file.WriteLine(T.Name + delimiter + T.Category + delimiter + T.SubCategory + delimiter + T.Date.ToShortDateString() +
-                                   delimiter + (T.Price * times) + delimiter + T.Account + delimiter + T.Note);
+                                file.WriteLine(CsvField(T.Name, delimiter) + delimiter + CsvField(T.Category, delimiter) + delimiter + CsvField(T.SubCategory, delimiter) + delimiter + CsvField(T.Date.ToShortDateString(), delimiter) +
+                                   delimiter + CsvField(T.Price * times, delimiter) + delimiter + CsvField(T.Account, delimiter) + delimiter + CsvField(T.Note, delimiter));
                             }
                         }
                     }
