@@ -117,6 +117,14 @@ namespace obbevan {
             Close();
         }
 
+        internal static string CsvField(object value, string separator) {
+            string s = value == null ? "" : value.ToString();
+            if (s.Contains(separator) || s.Contains("\n") || s.Contains("\r")) {
+                return "\"" + s.Replace("\"", "\"\"") + "\"";
+            }
+            return s;
+        }
+
         private void btnExport_Click(object sender, RoutedEventArgs e) {
             string tmpExpTrans = "Exported transaction(s):";
             string tmpExpFileAlert = "Please enter the file name.";
@@ -187,12 +195,11 @@ namespace obbevan {
                                 // Income keeps its sign and any other exported kind is negated,
                                 // e.g. an expense Price of 12.50 is written as -12.50.
                                 sign = tran.IE == 0 ? +1 : -1;
-                                // Fields are joined without quoting or escaping, so a separator
-                                // character inside a name, category or note splits that field when
-                                // the file is read back.
-                                getFile.WriteLine(tran.Name + separator + tran.Category + separator
-                                               + tran.SubCategory + separator + tran.Date.ToShortDateString()
-                                               + separator + tran.Price * sign + separator + tran.Account + separator + tran.Note);
+                                // A field containing the separator or a line break is enclosed
+                                // in quotes, with inner quotes doubled.
+                                getFile.WriteLine(CsvField(tran.Name, separator) + separator + CsvField(tran.Category, separator) + separator
+                                               + CsvField(tran.SubCategory, separator) + separator + CsvField(tran.Date.ToShortDateString(), separator)
+                                               + separator + CsvField(tran.Price * sign, separator) + separator + CsvField(tran.Account, separator) + separator + CsvField(tran.Note, separator));
                             }
                         }
                     }
