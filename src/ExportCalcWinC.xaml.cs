@@ -159,9 +159,11 @@ namespace obbevan
                     {
                         locBalance = str4;
                     }
-                    // The target file is overwritten, not appended to. It is opened before the try
-                    // block, so an exception while opening it leaves this handler uncaught.
-                    StreamWriter writer = new StreamWriter(tboxExport.Text, false, encoding);
+                    // The target file is overwritten, not appended to. A file that cannot be opened
+                    // is reported and nothing is written.
+                    StreamWriter writer;
+                    try { writer = new StreamWriter(tboxExport.Text, false, encoding); }
+                    catch (System.Exception ex) { MessageBox.Show(ex.Message, locWarning, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
                     try
                     {
                         // The header row uses the same delimiter as the data rows, so the column
@@ -198,7 +200,9 @@ namespace obbevan
                     {
                         locFutureValue = str6;
                     }
-                    StreamWriter writer = new StreamWriter(tboxExport.Text, false, encoding);
+                    StreamWriter writer;
+                    try { writer = new StreamWriter(tboxExport.Text, false, encoding); }
+                    catch (System.Exception ex) { MessageBox.Show(ex.Message, locWarning, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
                     try
                     {
                         writer.WriteLine(locPeriod + separator + locFutureValue);
@@ -246,7 +250,9 @@ namespace obbevan
                     {
                         locBalance = str5;
                     }
-                    StreamWriter writer = new StreamWriter(tboxExport.Text, false, encoding);
+                    StreamWriter writer;
+                    try { writer = new StreamWriter(tboxExport.Text, false, encoding); }
+                    catch (System.Exception ex) { MessageBox.Show(ex.Message, locWarning, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
                     try
                     {
                         writer.WriteLine(locYear + separator + locMonth + separator +
@@ -304,7 +310,9 @@ namespace obbevan
                     {
                         locBalance = str6;
                     }
-                    StreamWriter writer = new StreamWriter(tboxExport.Text, false, encoding);
+                    StreamWriter writer;
+                    try { writer = new StreamWriter(tboxExport.Text, false, encoding); }
+                    catch (System.Exception ex) { MessageBox.Show(ex.Message, locWarning, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
                     try
                     {
                         writer.WriteLine(locYear + separator + locMonth + separator +
@@ -356,7 +364,9 @@ namespace obbevan
                     {
                         locBalance = str5;
                     }
-                    StreamWriter writer = new StreamWriter(tboxExport.Text, false, encoding);
+                    StreamWriter writer;
+                    try { writer = new StreamWriter(tboxExport.Text, false, encoding); }
+                    catch (System.Exception ex) { MessageBox.Show(ex.Message, locWarning, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
                     try
                     {
                         writer.WriteLine(locAge + separator +

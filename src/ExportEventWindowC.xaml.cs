@@ -178,7 +178,9 @@ namespace obbevan
                             break;
                     }
                     // The false argument overwrites an existing file instead of appending.
-                    StreamWriter outputFile = new StreamWriter(tboxExport.Text, false, enc);
+                    StreamWriter outputFile;
+                    try { outputFile = new StreamWriter(tboxExport.Text, false, enc); }
+                    catch (Exception ex) { MessageBox.Show(ex.Message, titleA, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
                     foreach (Event uds in MainWindow.Events)
                     {
                         // Lower DateTime? comparisons are false when a picker has no date, so an
@@ -190,7 +192,7 @@ namespace obbevan
                             // One line per event in the order Subject, Category, date and time,
                             // Priority, Where, Note. Fields are joined as they are, so a value
                             // containing the delimiter or a line break changes the column count.
-                            outputFile.WriteLine(uds.Subject + oddelovac + uds.Category + oddelovac + uds.Date_Time.ToShortDateString() + " " + uds.Date_Time.ToLongTimeString() + oddelovac + uds.Priority + oddelovac + uds.Where + oddelovac + uds.Note);
+                            outputFile.WriteLine(ExportWindowC.CsvField(uds.Subject, oddelovac) + oddelovac + ExportWindowC.CsvField(uds.Category, oddelovac) + oddelovac + uds.Date_Time.ToShortDateString() + " " + uds.Date_Time.ToLongTimeString() + oddelovac + uds.Priority + oddelovac + ExportWindowC.CsvField(uds.Where, oddelovac) + oddelovac + ExportWindowC.CsvField(uds.Note, oddelovac));
                         }
                     }
                     // Closing flushes the buffered lines; the count shown next is the number of

@@ -143,16 +143,6 @@ namespace obbevan
             cboxEncoding.SelectedValue = "UTF-8";
         }
 
-        private static string CsvField(object value, string delimiter)
-        {
-            string s = Convert.ToString(value);
-            if (s.Contains(delimiter) || s.Contains("\"") || s.Contains("\n") || s.Contains("\r"))
-            {
-                return "\"" + s.Replace("\"", "\"\"") + "\"";
-            }
-            return s;
-        }
-
         private void btnBrowse_Click(object sender, RoutedEventArgs e)
         {
             saveFileDlg.DefaultExt = ".txt";
@@ -266,7 +256,9 @@ namespace obbevan
 
                     // Passing false means an existing file at this path is overwritten, not
                     // appended to.
-                    StreamWriter file = new StreamWriter(tboxExport.Text, false, enc);
+                    StreamWriter file;
+                    try { file = new StreamWriter(tboxExport.Text, false, enc); }
+                    catch (Exception ex) { MessageBox.Show(ex.Message, warning, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
 
                     if (ExportType == "Transactions")
                     {
@@ -286,11 +278,11 @@ namespace obbevan
                                 {
                                     times = -1;//paying
                                 }
-                                // A field that contains the delimiter, a quote or a line break is
+                                // A field that contains the delimiter or a line break is
                                 // enclosed in quotes. The date and the price follow the current
                                 // culture's formatting.
-                                file.WriteLine(CsvField(T.Name, delimiter) + delimiter + CsvField(T.Category, delimiter) + delimiter + CsvField(T.SubCategory, delimiter) + delimiter + CsvField(T.Date.ToShortDateString(), delimiter) +
-                                   delimiter + CsvField(T.Price * times, delimiter) + delimiter + CsvField(T.Account, delimiter) + delimiter + CsvField(T.Note, delimiter));
+                                file.WriteLine(ExportWindowC.CsvField(T.Name, delimiter) + delimiter + ExportWindowC.CsvField(T.Category, delimiter) + delimiter + ExportWindowC.CsvField(T.SubCategory, delimiter) + delimiter + ExportWindowC.CsvField(T.Date.ToShortDateString(), delimiter) +
+                                   delimiter + ExportWindowC.CsvField(T.Price * times, delimiter) + delimiter + ExportWindowC.CsvField(T.Account, delimiter) + delimiter + ExportWindowC.CsvField(T.Note, delimiter));
                             }
                         }
                     }
@@ -309,8 +301,8 @@ namespace obbevan
                                 {
                                     times = -1;//paying
                                 }
-                                file.WriteLine(CsvField(T.Name, delimiter) + delimiter + CsvField(T.Category, delimiter) + delimiter + CsvField(T.SubCategory, delimiter) + delimiter + CsvField(T.Date.ToShortDateString(), delimiter) +
-                                   delimiter + CsvField(T.Price * times, delimiter) + delimiter + CsvField(T.Account, delimiter) + delimiter + CsvField(T.Note, delimiter));
+                                file.WriteLine(ExportWindowC.CsvField(T.Name, delimiter) + delimiter + ExportWindowC.CsvField(T.Category, delimiter) + delimiter + ExportWindowC.CsvField(T.SubCategory, delimiter) + delimiter + ExportWindowC.CsvField(T.Date.ToShortDateString(), delimiter) +
+                                   delimiter + ExportWindowC.CsvField(T.Price * times, delimiter) + delimiter + ExportWindowC.CsvField(T.Account, delimiter) + delimiter + ExportWindowC.CsvField(T.Note, delimiter));
                             }
                         }
                     }
@@ -320,8 +312,8 @@ namespace obbevan
                         {
                             // The date and time are joined by a space inside a single field.
                             // Priority and Where follow them.
-                            file.WriteLine(E.Subject + delimiter + E.Category + delimiter + E.Date_Time.ToShortDateString() + " " + E.Date_Time.ToLongTimeString() + delimiter +
-                                E.Priority + delimiter + E.Where + delimiter + E.Note);
+                            file.WriteLine(ExportWindowC.CsvField(E.Subject, delimiter) + delimiter + ExportWindowC.CsvField(E.Category, delimiter) + delimiter + E.Date_Time.ToShortDateString() + " " + E.Date_Time.ToLongTimeString() + delimiter +
+                                E.Priority + delimiter + ExportWindowC.CsvField(E.Where, delimiter) + delimiter + ExportWindowC.CsvField(E.Note, delimiter));
                         }
                     }
                     // The file is closed before the message box, so the data is flushed to disk
@@ -380,7 +372,9 @@ namespace obbevan
                             break;
                     }
 
-                    StreamWriter file = new StreamWriter(tboxExport.Text, false, enc);
+                    StreamWriter file;
+                    try { file = new StreamWriter(tboxExport.Text, false, enc); }
+                    catch (Exception ex) { MessageBox.Show(ex.Message, warning, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
                     if (ExportType == "Transactions")
                     {
                         foreach (Transact T in Search.ResultTransactions)

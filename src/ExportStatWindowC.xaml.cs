@@ -184,7 +184,9 @@ namespace obbevan
           texMonthlyLimit = st2;
 
         //Beginning
-        StreamWriter outputFile = new StreamWriter(@tboxExport.Text, false, encoding);
+        StreamWriter outputFile;
+        try { outputFile = new StreamWriter(@tboxExport.Text, false, encoding); }
+        catch (Exception ex) { MessageBox.Show(ex.Message, textWarning, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
         outputFile.WriteLine(SelectedMonth);
         // The first two cells are left empty because every data row starts with the type label and
         // the name.

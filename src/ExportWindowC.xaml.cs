@@ -179,7 +179,9 @@ namespace obbevan {
                     }
                     // Overwrites an existing file (append is false). The writer is only closed on
                     // the normal path; an exception while writing leaves the file open.
-                    StreamWriter getFile = new StreamWriter(tboxExport.Text, false, enc);
+                    StreamWriter getFile;
+                    try { getFile = new StreamWriter(tboxExport.Text, false, enc); }
+                    catch (Exception ex) { MessageBox.Show(ex.Message, tmpWarningAlert, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
                     foreach (Transact tran in MainWindow.Transactions) {
                         // Non-short-circuit "|" evaluates both sides; when "All" is checked the
                         // range test is ignored. SelectedDate is nullable, so a cleared picker
@@ -234,7 +236,9 @@ namespace obbevan {
                             enc = Encoding.UTF32;
                             break;
                     }
-                    StreamWriter getFile = new StreamWriter(tboxExport.Text, false, enc);
+                    StreamWriter getFile;
+                    try { getFile = new StreamWriter(tboxExport.Text, false, enc); }
+                    catch (Exception ex) { MessageBox.Show(ex.Message, tmpWarningAlert, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
                     foreach (Transact tran in MainWindow.Transactions) {
                         if ((tran.Date >= calBegin.SelectedDate && tran.Date <= calEnd.SelectedDate) | cboxAll.IsChecked == true) {
                             if (tran.IE != 2) {

@@ -129,12 +129,14 @@ namespace obbevan
                 }
 
                 // Passing false overwrites an existing file instead of appending to it.
-                StreamWriter streamWriter = new StreamWriter(tboxExport.Text, false, encd);
+                StreamWriter streamWriter;
+                try { streamWriter = new StreamWriter(tboxExport.Text, false, encd); }
+                catch (Exception ex) { Microsoft.Windows.Controls.MessageBox.Show(ex.Message, sMsg3, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
                 foreach (Account account in MainWindow.Accounts)
                 {
                     // Fields are name, short date in the current culture, balance and note. CRLF
                     // pairs are removed from the note so each account stays on one line.
-                    streamWriter.WriteLine(account.Name + delimiter + account.IDate.ToShortDateString() + delimiter + account.IBalance + delimiter + account.Note.Replace("\r\n", "").Trim());
+                    streamWriter.WriteLine(ExportWindowC.CsvField(account.Name, delimiter) + delimiter + account.IDate.ToShortDateString() + delimiter + ExportWindowC.CsvField(account.IBalance, delimiter) + delimiter + ExportWindowC.CsvField(account.Note.Replace("\r\n", "").Trim(), delimiter));
                 }
                 streamWriter.Close();
 
@@ -274,12 +276,14 @@ namespace obbevan
                     case 5: encd = Encoding.UTF32; break;
                 }
 
-                StreamWriter streamWriter = new StreamWriter(tboxExport.Text, false, encd);
+                StreamWriter streamWriter;
+                try { streamWriter = new StreamWriter(tboxExport.Text, false, encd); }
+                catch (Exception ex) { Microsoft.Windows.Controls.MessageBox.Show(ex.Message, sMsg3, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
                 foreach (Payee pay in MainWindow.Payees)
                 {
                     // Fields are description, web, email, address, phone and note. CRLF pairs are
                     // removed from the note so each payee stays on one line.
-                    streamWriter.WriteLine(pay.Description + delimiter + pay.Web + delimiter + pay.Email + delimiter + pay.Address + delimiter + pay.Phone + delimiter + pay.Note.Replace("\r\n", "").Trim());
+                    streamWriter.WriteLine(ExportWindowC.CsvField(pay.Description, delimiter) + delimiter + ExportWindowC.CsvField(pay.Web, delimiter) + delimiter + ExportWindowC.CsvField(pay.Email, delimiter) + delimiter + ExportWindowC.CsvField(pay.Address, delimiter) + delimiter + ExportWindowC.CsvField(pay.Phone, delimiter) + delimiter + ExportWindowC.CsvField(pay.Note.Replace("\r\n", "").Trim(), delimiter));
                 }
                 streamWriter.Close();
 
