@@ -144,7 +144,7 @@ namespace obbevan
             {
                 try
                 {
-                    using (StreamReader sr = new StreamReader(System.IO.File.Open(LanguageFile, System.IO.FileMode.Open), Encoding.UTF8))
+                    using (StreamReader sr = new StreamReader(System.IO.File.Open(LanguageFile, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite), Encoding.UTF8))
                     {
                         while (true)
                         {

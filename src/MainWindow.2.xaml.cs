@@ -566,7 +566,7 @@ namespace obbevan
 
                 try
                 {
-                    using (System.IO.StreamReader reader = new StreamReader(File.Open(LanguageFile, FileMode.Open), System.Text.Encoding.UTF8))
+                    using (System.IO.StreamReader reader = new StreamReader(File.Open(LanguageFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite), System.Text.Encoding.UTF8))
                     {
                         try
                         {
