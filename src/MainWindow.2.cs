@@ -491,6 +491,12 @@ namespace obbevan
                     Title = documentFileName != "" ? programNameInWindowTitle + " - " + documentFileName + regTextInWindowTitle : programNameInWindowTitle + regTextInWindowTitle;
                     DelUndoRedo();
                     LoadTransactions();
+                    // LoadTransactions clears the name when the file is missing or of a wrong version.
+                    if (documentFileName != "")
+                    {
+                        documentFileName = RemoveExtension(dlg.FileName) + "." + documentExtension;
+                        Title = documentFileName != "" ? programNameInWindowTitle + " - " + documentFileName + regTextInWindowTitle : programNameInWindowTitle + regTextInWindowTitle;
+                    }
                 }
             }
         }
