@@ -360,9 +360,12 @@ namespace obbevan
                     SaveRecentDocumentList();
 
 
-                    SaveBackups();
+                    if (e.Cancel == false)
+                    {
+                        SaveBackups();
 
-                    DelUndoRedo();
+                        DelUndoRedo();
+                    }
 
                 }
                 // This runs whenever runOnly1Instance is false, even when the startup window
