@@ -217,6 +217,15 @@ namespace obbevan
                 // result of the previous one.
                 Transactions_A.Clear();
                 foreach (Transact copy1 in Copy_Of_Transactions) Transactions_A.Add(copy1);
+                // rename the account in recurrent transactions
+                Copy_Of_Recurrence.Clear();
+                foreach (Recurrence copy1 in Recurrences_A)
+                    if (copy1.BTrans.Account == item.Name) Copy_Of_Recurrence.Add(new Recurrence(copy1.No, copy1.SDate, copy1.EDate, copy1.AllOccurrences, copy1.Occurrences, copy1.RPattern, copy1.TPattern, copy1.H, copy1.K, copy1.Szer, copy1.C, copy1.P, copy1.Szom, copy1.V, copy1.No2, copy1.Day, copy1.Month,
+                            new Transact(copy1.BTrans.IE, copy1.BTrans.Name, copy1.BTrans.Price, copy1.BTrans.Date, copy1.BTrans.Category, copy1.BTrans.SubCategory, noString, copy1.BTrans.Note, copy1.BTrans.RTransNo, copy1.BTrans.Remind, copy1.BTrans.Payee, copy1.BTrans.Spender, copy1.BTrans.StrforBool, copy1.BTrans.Tag1, copy1.BTrans.Tag2, copy1.BTrans.Tag3)
+                            ));
+                    else Copy_Of_Recurrence.Add(copy1);
+                Recurrences_A.Clear();
+                foreach (Recurrence copy1 in Copy_Of_Recurrence) Recurrences_A.Add(copy1);
                  
             }
 
@@ -237,8 +246,9 @@ namespace obbevan
                 foreach (Event copy1 in Copy_Of_Events) Events_A.Add(copy1);
             }
 
-            // Any exception while writing is swallowed. The code after the try still runs, so the
-            // markers are removed and needUpdate is cleared even when the file was not written.
+            // Any exception while writing is reported to the user. The code after the try still
+            // runs, so the markers are removed; needUpdate is cleared only when the file was written.
+            bool saveFailed = false;
             try
             {
                 // Create the file.
@@ -451,10 +461,10 @@ namespace obbevan
                     writer.Write(ReservedDocumentIntParam5);
                 }
 
-            } catch { } // error while saving (not enough space?) or read only file or ...
+            } catch (Exception ex) { saveFailed = true; MessageBox.Show(ex.Message); } // error while saving (not enough space?) or read only file or ...
 
-            // The document counts as saved after this call, whether the write succeeded or not.
-            needUpdate = false; 
+            // The document counts as saved after this call only when the write succeeded.
+            if (!saveFailed) needUpdate = false; 
 
             // Remove the marker entries again.
             Transactions.RemoveAt(Transactions.Count - 1);

@@ -451,6 +451,7 @@ namespace obbevan {
                 new Transact(0, "", 0, DateTime.Today, "", "", "", "",0, false, "", "", "", "", "", "")));
             Events.Add(new Event("", DateTime.Today, "", 255,"",""));
             //---------------------------------
+            bool saveFailed = false;
             try
             {
                 using (System.IO.BinaryWriter binWrite = new System.IO.BinaryWriter(System.IO.File.Create(fileName)))
@@ -685,10 +686,13 @@ namespace obbevan {
                     }
                 }
             }
-            catch 
+            catch (Exception ex)
             {
+                // A failed write of the document itself is reported and leaves it unsaved; backup
+                // writes fail silently.
+                if (fileName == documentFileName) { saveFailed = true; MessageBox.Show(ex.Message); }
             }
-            needUpdate = false;
+            if (!saveFailed) needUpdate = false;
             Transactions.RemoveAt(Transactions.Count - 1);
             TransactionsT.RemoveAt(TransactionsT.Count - 1);
             TransCategories.RemoveAt(TransCategories.Count - 1);
