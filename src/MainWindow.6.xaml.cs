@@ -93,9 +93,12 @@ namespace obbevan
                     AccountRep = cboxAcc2.SelectedItem.ToString();
                 }
             }
-            // The category list depends on AccountRep through the transfer filter, so it is
+            // The trends category list depends on AccountRep through the transfer filter, so it is
             // rebuilt before the report is regenerated.
-            LoadToComboBoxReportTrends();
+            if (tbtnTotal.IsChecked != true)
+            {
+                LoadToComboBoxReportTrends();
+            }
             btnGenerateRep_Click_1(this, null);
         }
 
@@ -784,7 +787,7 @@ namespace obbevan
             // Transactions is cleared and refilled in place rather than replaced, so anything
             // holding this same collection instance sees the change through its collection-changed
             // notifications.
-            if (TransactionsTemp.Count != 0)
+            if (TransactionsTemp.Count != Transactions.Count)
             {
                 Transactions.Clear();
                 foreach (Transact trans in TransactionsTemp)
