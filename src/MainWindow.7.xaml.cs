@@ -284,10 +284,10 @@ namespace obbevan
         private void btnCalExpand_Click(object sender, RoutedEventArgs e)
         {
             // Grows the calendar by one week row's share of its height. The 20 is taken off as a
-            // fixed part that does not scale, and the divisor shrinks as calendarZoom rises.
+            // fixed part that does not scale, and the divisor grows as calendarZoom rises.
             // Example: ActualHeight 620, 6 weeks, zoom 0 gives 600 / 5 = 120, so the new Height is
             // 740.
-            pfCalendar.Height = pfCalendar.ActualHeight + ((pfCalendar.ActualHeight - 20) / (pfCalendar.calendarNumberofWeek - calendarZoom - 1));
+            pfCalendar.Height = pfCalendar.ActualHeight + ((pfCalendar.ActualHeight - 20) / (pfCalendar.calendarNumberofWeek + calendarZoom - 1));
             // calendarZoom must change after the height is computed, because the formula above
             // reads its old value. btnCalReduce_Click depends on the same counter.
             calendarZoom++;
@@ -295,7 +295,7 @@ namespace obbevan
 
         private void btnCalReduce_Click(object sender, RoutedEventArgs e)
         {
-            // This mirrors the expand step, but with calendarZoom added in the divisor. Example:
+            // This mirrors the expand step, with the same divisor. Example:
             // ActualHeight 740, 6 weeks, zoom 1 gives 720 / 6 = 120, so the new Height is 620.
             // That matches the expand example exactly.
             pfCalendar.Height = pfCalendar.ActualHeight - ((pfCalendar.ActualHeight - 20) / (pfCalendar.calendarNumberofWeek + calendarZoom - 1));
