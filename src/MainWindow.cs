@@ -1142,7 +1142,7 @@ namespace obbevan
             // This opens the file only to read the header: a version string, then a value that
             // DePW decodes into docPW. It is closed before the overload reopens the file. Read
             // errors are swallowed, so a short or damaged header leads to the version test below.
-            using (BinaryReader binaryReader = new BinaryReader(File.Open(documentFileName, FileMode.Open)))
+            using (BinaryReader binaryReader = new BinaryReader(File.Open(documentFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
             {
                 try
                 {

@@ -15,7 +15,7 @@ namespace obbevan {
             bool messRestart=false;
             try
             {
-            using (System.IO.BinaryReader binRead = new System.IO.BinaryReader(System.IO.File.Open(fileName, System.IO.FileMode.Open)))
+            using (System.IO.BinaryReader binRead = new System.IO.BinaryReader(System.IO.File.Open(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite)))
             {
             try
             {
@@ -199,7 +199,7 @@ namespace obbevan {
             
             try
             {
-            using (System.IO.BinaryReader binRead = new System.IO.BinaryReader(System.IO.File.Open(fileName, System.IO.FileMode.Open)))
+            using (System.IO.BinaryReader binRead = new System.IO.BinaryReader(System.IO.File.Open(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite)))
             {
             try
             {
