@@ -118,7 +118,7 @@ namespace obbevan {
             {
                     needBackup++;
             }
-            }}catch{}
+            }}catch{ needBackup++; }
 
             //--
             if (needBackup == 0)
@@ -278,7 +278,7 @@ namespace obbevan {
             {
                     needBackup++;
             }
-            }}catch{}
+            }}catch{ needBackup++; }
 
             //--
             if (needBackup == 0)
