@@ -427,7 +427,12 @@ namespace obbevan
         // The render size is the chart's on-screen size at 96 DPI, so the saved image matches what
         // is displayed.
         RenderTargetBitmap rtb = new RenderTargetBitmap((int)Chart0.ActualWidth, (int)Chart0.ActualHeight, 96d, 96d, PixelFormats.Default);
-        rtb.Render(Chart0);
+        DrawingVisual chartVisual = new DrawingVisual();
+        using (DrawingContext dc = chartVisual.RenderOpen())
+        {
+          dc.DrawRectangle(new VisualBrush(Chart0), null, new Rect(new Point(), new Size(Chart0.ActualWidth, Chart0.ActualHeight)));
+        }
+        rtb.Render(chartVisual);
         using (System.IO.FileStream strem = new System.IO.FileStream(saveFileDialog1.FileName, System.IO.FileMode.Create))
         {
           BitmapEncoder encoder;

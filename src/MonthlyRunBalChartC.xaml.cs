@@ -174,7 +174,12 @@ namespace obbevan
                 // FilterIndex is 1-based and follows the order of the Filter string. Index 1 and
                 // any unknown index fall back to PNG.
                 RenderTargetBitmap renderTargetBitmap = new RenderTargetBitmap((int)Chart0.ActualWidth, (int)Chart0.ActualHeight, 96d, 96d, PixelFormats.Default);
-                renderTargetBitmap.Render(Chart0);
+                DrawingVisual chartVisual = new DrawingVisual();
+                using (DrawingContext dc = chartVisual.RenderOpen())
+                {
+                    dc.DrawRectangle(new VisualBrush(Chart0), null, new Rect(new Point(), new Size(Chart0.ActualWidth, Chart0.ActualHeight)));
+                }
+                renderTargetBitmap.Render(chartVisual);
 
                 using (FileStream outStream = new FileStream(saveFileDialog.FileName, FileMode.Create))
                 {
