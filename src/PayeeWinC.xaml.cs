@@ -46,7 +46,8 @@ namespace obbevan
     public String selectedPayee = "";
     /// <summary>
     /// Result of the last duplicate check in btnSave_Click: 0x00 means the name was free and the
-    /// payee was saved, 0x01 means another payee already has it.
+    /// payee was saved, 0x01 means another payee already has it, 0x02 means the description was
+    /// empty and nothing was saved.
     /// </summary>
     private Byte findInData = 0x00;
 
@@ -939,6 +940,7 @@ namespace obbevan
       }
       else
       {
+        findInData = 0x02;
         MessageBox.Show(tmpsFillDesc, tmpsWarning, MessageBoxButton.OK, MessageBoxImage.Warning);
       }
     }
