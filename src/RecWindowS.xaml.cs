@@ -520,22 +520,22 @@ namespace obbevan
                     can2 = false;
                     MessageBox.Show(lMess4, lCapt, MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
-                if (rbDaily.IsChecked == true && !int.TryParse(tboxDailyOcc.Text, out n2))
+                if (rbDaily.IsChecked == true && (!int.TryParse(tboxDailyOcc.Text, out n2) || n2 < 1))
                 {
                     can2 = false;
                     MessageBox.Show(lMess5, lCapt, MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
-                if (rbWeekly.IsChecked == true && !int.TryParse(tboxWeeklyOcc.Text, out n3))
+                if (rbWeekly.IsChecked == true && (!int.TryParse(tboxWeeklyOcc.Text, out n3) || n3 < 1))
                 {
                     can2 = false;
                     MessageBox.Show(lMess6, lCapt, MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
-                if (rbMonthly.IsChecked == true && !int.TryParse(tboxMonthlyOcc.Text, out n4))
+                if (rbMonthly.IsChecked == true && (!int.TryParse(tboxMonthlyOcc.Text, out n4) || n4 < 1))
                 {
                     can2 = false;
                     MessageBox.Show(lMess7, lCapt, MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
-                if (rbYearly.IsChecked == true && !int.TryParse(tboxYearlyOcc.Text, out n5))
+                if (rbYearly.IsChecked == true && (!int.TryParse(tboxYearlyOcc.Text, out n5) || n5 < 1))
                 {
                     can2 = false;
                     MessageBox.Show(lMess8, lCapt, MessageBoxButton.OK, MessageBoxImage.Warning);
