@@ -51,6 +51,7 @@ namespace obbevan
                 if (cboxDType1.SelectedIndex == 5)
                 {
                     int a = MainWindow.ReservedProgramIntParam2;
+                    if (Convert.ToInt32(DateTime.Today.DayOfWeek) < a) a -= 7;
                     // The week starts on the weekday numbered a, counting Sunday as 0. For
                     // example, if today is Wednesday (3) and a is 1, the start is today minus 2
                     // days, which is Monday, and the end is 6 days later, which is Sunday.
@@ -65,6 +66,7 @@ namespace obbevan
                 if (cboxDType1.SelectedIndex == 6)
                 {
                     int a = MainWindow.ReservedProgramIntParam2;
+                    if (Convert.ToInt32(DateTime.Today.DayOfWeek) < a) a -= 7;
                     // The bounds are shifted 7 days back from the current week, so the range runs
                     // from the start of last week to the day before this week begins.
                     dpStart1.SelectedDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - a)).AddDays(-7);
@@ -78,6 +80,7 @@ namespace obbevan
                 if (cboxDType1.SelectedIndex == 7)
                 {
                     int a = MainWindow.ReservedProgramIntParam2;
+                    if (Convert.ToInt32(DateTime.Today.DayOfWeek) < a) a -= 7;
                     // This is the week before last: start minus 14 days to start minus 8 days,
                     // which is 7 days inclusive.
                     dpStart1.SelectedDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - a)).AddDays(-14);
@@ -91,6 +94,7 @@ namespace obbevan
                 if (cboxDType1.SelectedIndex == 8)
                 {
                     int a = MainWindow.ReservedProgramIntParam2;
+                    if (Convert.ToInt32(DateTime.Today.DayOfWeek) < a) a -= 7;
                     // This is three weeks back: start minus 21 days to start minus 15 days.
                     dpStart1.SelectedDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - a)).AddDays(-21);
                     dpStart1.DisplayDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - a)).AddDays(-21);
