@@ -161,9 +161,10 @@ namespace obbevan
                     // The week starts on the weekday number held in dweek (DayOfWeek order, Sunday
                     // = 0); start = today minus (today's weekday - dweek). With dweek = 1 and
                     // today a Thursday (4), start is three days back, the Monday, and the end is
-                    // six days after it. If today's weekday is below dweek, the difference is
-                    // negative and the start lands after today.
+                    // six days after it. If today's weekday is below the configured start, dweek
+                    // is moved back seven days so the start falls on or before today.
                     int dweek = MainWindow.ReservedProgramIntParam2;
+                    if (Convert.ToInt32(DateTime.Today.DayOfWeek) < dweek) dweek -= 7;
                     dpStart.SelectedDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - dweek));
                     dpStart.DisplayDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - dweek));
                     dpEnd.SelectedDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - dweek)).AddDays(6);
@@ -176,6 +177,7 @@ namespace obbevan
                 if (cboxDType.SelectedIndex == 6)
                 {
                     int dweek = MainWindow.ReservedProgramIntParam2;
+                    if (Convert.ToInt32(DateTime.Today.DayOfWeek) < dweek) dweek -= 7;
                     // Same week start as index 5, shifted back seven days: start is the week start
                     // minus 7, end is the week start minus 1, so the range is the full week before
                     // the current one.
@@ -191,6 +193,7 @@ namespace obbevan
                 if (cboxDType.SelectedIndex == 7)
                 {
                     int dweek = MainWindow.ReservedProgramIntParam2;
+                    if (Convert.ToInt32(DateTime.Today.DayOfWeek) < dweek) dweek -= 7;
                     // Two weeks back: week start minus 14 through week start minus 8, seven days
                     // in all.
                     dpStart.SelectedDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - dweek)).AddDays(-14);
@@ -205,6 +208,7 @@ namespace obbevan
                 if (cboxDType.SelectedIndex == 8)
                 {
                     int dweek = MainWindow.ReservedProgramIntParam2;
+                    if (Convert.ToInt32(DateTime.Today.DayOfWeek) < dweek) dweek -= 7;
                     // Three weeks back: week start minus 21 through week start minus 15.
                     dpStart.SelectedDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - dweek)).AddDays(-21);
                     dpStart.DisplayDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - dweek)).AddDays(-21);
