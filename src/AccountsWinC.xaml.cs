@@ -239,7 +239,7 @@ namespace obbevan
                 // The row order follows MainWindow.Accounts. Every handler maps
                 // lviewAccounts.SelectedIndex straight back to MainWindow.Accounts, so the two
                 // must never be ordered differently.
-                lviewAccounts.Items.Add(new ac<string, string, string, string, string>(transf.Name, transf.Currency, transf.Note, StringToCurrency(transf.IBalance), transf.IDate.ToShortDateString()));
+                lviewAccounts.Items.Add(new AccountRow<string, string, string, string, string>(transf.Name, transf.Currency, transf.Note, StringToCurrency(transf.IBalance), transf.IDate.ToShortDateString()));
             }
 
         }

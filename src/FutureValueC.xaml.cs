@@ -227,7 +227,7 @@ namespace obbevan
             {
                 // Table values are shown with two decimals and group separators, for example
                 // 1157.625 becomes "1,157.63" in an English culture.
-                lviewTable.Items.Add(new z<int, string>(nt.Period, StringToCurrency(nt.FutureValue)));
+                lviewTable.Items.Add(new FutureValueRow<int, string>(nt.Period, StringToCurrency(nt.FutureValue)));
             }
 
 

@@ -1031,9 +1031,9 @@ namespace obbevan
         public decimal Balance { get; set; }
     }
 
-    public class ac<T1, T2, T3, T4, T5>
+    public class AccountRow<T1, T2, T3, T4, T5>
     {
-        public ac(T1 name, T2 currency, T3 note, T4 ibalance, T5 idate)
+        public AccountRow(T1 name, T2 currency, T3 note, T4 ibalance, T5 idate)
         {
             Name = name; Currency = currency; Note = note; IBalance = ibalance; IDate = idate;
         }
@@ -1045,9 +1045,9 @@ namespace obbevan
         public T5 IDate { get; set; }
     }
 
-    public class z<T1, T2>
+    public class FutureValueRow<T1, T2>
     {
-        public z(T1 period, T2 futureValue)
+        public FutureValueRow(T1 period, T2 futureValue)
         {
             Period = period; FutureValue = futureValue;
         }
@@ -1056,9 +1056,9 @@ namespace obbevan
         public T2 FutureValue { get; set; }
     }
 
-    public class ad<T1, T2, T3, T4, T5>
+    public class RetirementRow<T1, T2, T3, T4, T5>
     {
-        public ad(T1 age, T2 additions, T3 interest, T4 rir, T5 balance)
+        public RetirementRow(T1 age, T2 additions, T3 interest, T4 rir, T5 balance)
         {
             Age = age; Additions = additions; Interest = interest; RIR = rir; Balance = balance;
         }

@@ -359,7 +359,7 @@ namespace obbevan
             {
                 // The rows hold preformatted strings, so the amounts in the table are text with
                 // two decimals rather than numbers.
-                lviewTable.Items.Add(new ad<int, string, string, string, string>(itm.Age, StringToCurrency(itm.Additions), StringToCurrency(itm.Interest), StringToCurrency(itm.RIR), StringToCurrency(itm.Balance)));
+                lviewTable.Items.Add(new RetirementRow<int, string, string, string, string>(itm.Age, StringToCurrency(itm.Additions), StringToCurrency(itm.Interest), StringToCurrency(itm.RIR), StringToCurrency(itm.Balance)));
             }
         }
 
