@@ -161,9 +161,8 @@ namespace obbevan
                     }
                     // The target file is overwritten, not appended to. A file that cannot be opened
                     // is reported and nothing is written.
-                    StreamWriter writer;
-                    try { writer = new StreamWriter(tboxExport.Text, false, encoding); }
-                    catch (System.Exception ex) { MessageBox.Show(ex.Message, locWarning, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
+                    StreamWriter writer = ExportWindowC.OpenExportFile(tboxExport.Text, encoding, locWarning);
+                    if (writer == null) return;
                     try
                     {
                         // The header row uses the same delimiter as the data rows, so the column
@@ -200,9 +199,8 @@ namespace obbevan
                     {
                         locFutureValue = str6;
                     }
-                    StreamWriter writer;
-                    try { writer = new StreamWriter(tboxExport.Text, false, encoding); }
-                    catch (System.Exception ex) { MessageBox.Show(ex.Message, locWarning, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
+                    StreamWriter writer = ExportWindowC.OpenExportFile(tboxExport.Text, encoding, locWarning);
+                    if (writer == null) return;
                     try
                     {
                         writer.WriteLine(locPeriod + separator + locFutureValue);
@@ -250,9 +248,8 @@ namespace obbevan
                     {
                         locBalance = str5;
                     }
-                    StreamWriter writer;
-                    try { writer = new StreamWriter(tboxExport.Text, false, encoding); }
-                    catch (System.Exception ex) { MessageBox.Show(ex.Message, locWarning, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
+                    StreamWriter writer = ExportWindowC.OpenExportFile(tboxExport.Text, encoding, locWarning);
+                    if (writer == null) return;
                     try
                     {
                         writer.WriteLine(locYear + separator + locMonth + separator +
@@ -310,9 +307,8 @@ namespace obbevan
                     {
                         locBalance = str6;
                     }
-                    StreamWriter writer;
-                    try { writer = new StreamWriter(tboxExport.Text, false, encoding); }
-                    catch (System.Exception ex) { MessageBox.Show(ex.Message, locWarning, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
+                    StreamWriter writer = ExportWindowC.OpenExportFile(tboxExport.Text, encoding, locWarning);
+                    if (writer == null) return;
                     try
                     {
                         writer.WriteLine(locYear + separator + locMonth + separator +
@@ -364,9 +360,8 @@ namespace obbevan
                     {
                         locBalance = str5;
                     }
-                    StreamWriter writer;
-                    try { writer = new StreamWriter(tboxExport.Text, false, encoding); }
-                    catch (System.Exception ex) { MessageBox.Show(ex.Message, locWarning, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
+                    StreamWriter writer = ExportWindowC.OpenExportFile(tboxExport.Text, encoding, locWarning);
+                    if (writer == null) return;
                     try
                     {
                         writer.WriteLine(locAge + separator +

@@ -177,10 +177,9 @@ namespace obbevan
                         case 5: enc = System.Text.Encoding.UTF32;
                             break;
                     }
-                    // The false argument overwrites an existing file instead of appending.
-                    StreamWriter outputFile;
-                    try { outputFile = new StreamWriter(tboxExport.Text, false, enc); }
-                    catch (Exception ex) { MessageBox.Show(ex.Message, titleA, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
+                    // An existing file is overwritten instead of appended to.
+                    StreamWriter outputFile = ExportWindowC.OpenExportFile(tboxExport.Text, enc, titleA);
+                    if (outputFile == null) return;
                     foreach (Event uds in MainWindow.Events)
                     {
                         // Lower DateTime? comparisons are false when a picker has no date, so an

@@ -254,11 +254,9 @@ namespace obbevan
                             break;
                     }
 
-                    // Passing false means an existing file at this path is overwritten, not
-                    // appended to.
-                    StreamWriter file;
-                    try { file = new StreamWriter(tboxExport.Text, false, enc); }
-                    catch (Exception ex) { MessageBox.Show(ex.Message, warning, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
+                    // An existing file at this path is overwritten, not appended to.
+                    StreamWriter file = ExportWindowC.OpenExportFile(tboxExport.Text, enc, warning);
+                    if (file == null) return;
 
                     if (ExportType == "Transactions")
                     {
@@ -372,9 +370,8 @@ namespace obbevan
                             break;
                     }
 
-                    StreamWriter file;
-                    try { file = new StreamWriter(tboxExport.Text, false, enc); }
-                    catch (Exception ex) { MessageBox.Show(ex.Message, warning, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
+                    StreamWriter file = ExportWindowC.OpenExportFile(tboxExport.Text, enc, warning);
+                    if (file == null) return;
                     if (ExportType == "Transactions")
                     {
                         foreach (Transact T in Search.ResultTransactions)

@@ -184,9 +184,8 @@ namespace obbevan
           texMonthlyLimit = st2;
 
         //Beginning
-        StreamWriter outputFile;
-        try { outputFile = new StreamWriter(@tboxExport.Text, false, encoding); }
-        catch (Exception ex) { MessageBox.Show(ex.Message, textWarning, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
+        StreamWriter outputFile = ExportWindowC.OpenExportFile(@tboxExport.Text, encoding, textWarning);
+        if (outputFile == null) return;
         outputFile.WriteLine(SelectedMonth);
         // The first two cells are left empty because every data row starts with the type label and
         // the name.

@@ -125,6 +125,19 @@ namespace obbevan {
             return s;
         }
 
+        /// <summary>
+        /// Opens an export file for writing, overwriting it. A file that cannot be opened is
+        /// reported under the given caption and null is returned.
+        /// </summary>
+        internal static StreamWriter OpenExportFile(string path, Encoding encoding, string caption) {
+            try {
+                return new StreamWriter(path, false, encoding);
+            } catch (Exception ex) {
+                MessageBox.Show(ex.Message, caption, MessageBoxButton.OK, MessageBoxImage.Warning);
+                return null;
+            }
+        }
+
         private void btnExport_Click(object sender, RoutedEventArgs e) {
             string tmpExpTrans = "Exported transaction(s):";
             string tmpExpFileAlert = "Please enter the file name.";
@@ -177,11 +190,10 @@ namespace obbevan {
                             enc = Encoding.UTF32;
                             break;
                     }
-                    // Overwrites an existing file (append is false). The writer is only closed on
+                    // Overwrites an existing file. The writer is only closed on
                     // the normal path; an exception while writing leaves the file open.
-                    StreamWriter getFile;
-                    try { getFile = new StreamWriter(tboxExport.Text, false, enc); }
-                    catch (Exception ex) { MessageBox.Show(ex.Message, tmpWarningAlert, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
+                    StreamWriter getFile = OpenExportFile(tboxExport.Text, enc, tmpWarningAlert);
+                    if (getFile == null) return;
                     foreach (Transact tran in MainWindow.Transactions) {
                         // Non-short-circuit "|" evaluates both sides; when "All" is checked the
                         // range test is ignored. SelectedDate is nullable, so a cleared picker
@@ -236,9 +248,8 @@ namespace obbevan {
                             enc = Encoding.UTF32;
                             break;
                     }
-                    StreamWriter getFile;
-                    try { getFile = new StreamWriter(tboxExport.Text, false, enc); }
-                    catch (Exception ex) { MessageBox.Show(ex.Message, tmpWarningAlert, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
+                    StreamWriter getFile = OpenExportFile(tboxExport.Text, enc, tmpWarningAlert);
+                    if (getFile == null) return;
                     foreach (Transact tran in MainWindow.Transactions) {
                         if ((tran.Date >= calBegin.SelectedDate && tran.Date <= calEnd.SelectedDate) | cboxAll.IsChecked == true) {
                             if (tran.IE != 2) {

@@ -128,10 +128,9 @@ namespace obbevan
                     case 5: encd = Encoding.UTF32; break;
                 }
 
-                // Passing false overwrites an existing file instead of appending to it.
-                StreamWriter streamWriter;
-                try { streamWriter = new StreamWriter(tboxExport.Text, false, encd); }
-                catch (Exception ex) { Microsoft.Windows.Controls.MessageBox.Show(ex.Message, sMsg3, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
+                // An existing file is overwritten instead of appended to.
+                StreamWriter streamWriter = ExportWindowC.OpenExportFile(tboxExport.Text, encd, sMsg3);
+                if (streamWriter == null) return;
                 foreach (Account account in MainWindow.Accounts)
                 {
                     // Fields are name, short date in the current culture, balance and note. CRLF
@@ -276,9 +275,8 @@ namespace obbevan
                     case 5: encd = Encoding.UTF32; break;
                 }
 
-                StreamWriter streamWriter;
-                try { streamWriter = new StreamWriter(tboxExport.Text, false, encd); }
-                catch (Exception ex) { Microsoft.Windows.Controls.MessageBox.Show(ex.Message, sMsg3, MessageBoxButton.OK, MessageBoxImage.Warning); return; }
+                StreamWriter streamWriter = ExportWindowC.OpenExportFile(tboxExport.Text, encd, sMsg3);
+                if (streamWriter == null) return;
                 foreach (Payee pay in MainWindow.Payees)
                 {
                     // Fields are description, web, email, address, phone and note. CRLF pairs are
