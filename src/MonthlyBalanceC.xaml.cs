@@ -540,12 +540,7 @@ namespace obbevan
             {
                 // Сохраняет изображение в файл
                 RenderTargetBitmap bmp = new RenderTargetBitmap((int)Chart0.ActualWidth, (int)Chart0.ActualHeight, 96, 96, System.Windows.Media.PixelFormats.Default);
-                DrawingVisual chartVisual = new DrawingVisual();
-                using (DrawingContext dc = chartVisual.RenderOpen())
-                {
-                    dc.DrawRectangle(new VisualBrush(Chart0), null, new Rect(new Point(), new Size(Chart0.ActualWidth, Chart0.ActualHeight)));
-                }
-                bmp.Render(chartVisual);
+                bmp.Render(MonthlyRunBalChartC.AtOrigin(Chart0));
 
                 using (FileStream fileStream = new FileStream(saveFileDialog.FileName, FileMode.Create))
                 {

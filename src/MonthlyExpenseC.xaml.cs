@@ -427,12 +427,7 @@ namespace obbevan
         // The render size is the chart's on-screen size at 96 DPI, so the saved image matches what
         // is displayed.
         RenderTargetBitmap rtb = new RenderTargetBitmap((int)Chart0.ActualWidth, (int)Chart0.ActualHeight, 96d, 96d, PixelFormats.Default);
-        DrawingVisual chartVisual = new DrawingVisual();
-        using (DrawingContext dc = chartVisual.RenderOpen())
-        {
-          dc.DrawRectangle(new VisualBrush(Chart0), null, new Rect(new Point(), new Size(Chart0.ActualWidth, Chart0.ActualHeight)));
-        }
-        rtb.Render(chartVisual);
+        rtb.Render(MonthlyRunBalChartC.AtOrigin(Chart0));
         using (System.IO.FileStream strem = new System.IO.FileStream(saveFileDialog1.FileName, System.IO.FileMode.Create))
         {
           BitmapEncoder encoder;

@@ -445,12 +445,7 @@ namespace obbevan {
                 // At 96 DPI one pixel equals one device-independent unit. The size is truncated to
                 // whole pixels.
                 RenderTargetBitmap rtb = new RenderTargetBitmap((int)Chart0.ActualWidth, (int)Chart0.ActualHeight, 96, 96, PixelFormats.Default);
-                DrawingVisual chartVisual = new DrawingVisual();
-                using (DrawingContext dc = chartVisual.RenderOpen())
-                {
-                    dc.DrawRectangle(new VisualBrush(Chart0), null, new Rect(new Point(), new Size(Chart0.ActualWidth, Chart0.ActualHeight)));
-                }
-                rtb.Render(chartVisual);
+                rtb.Render(MonthlyRunBalChartC.AtOrigin(Chart0));
                 // FileMode.Create overwrites an existing file. The finally block closes it even if
                 // encoding throws.
                 FileStream fs = new FileStream(SFD.FileName, FileMode.Create);

@@ -174,12 +174,7 @@ namespace obbevan
                 // FilterIndex is 1-based and follows the order of the Filter string. Index 1 and
                 // any unknown index fall back to PNG.
                 RenderTargetBitmap renderTargetBitmap = new RenderTargetBitmap((int)Chart0.ActualWidth, (int)Chart0.ActualHeight, 96d, 96d, PixelFormats.Default);
-                DrawingVisual chartVisual = new DrawingVisual();
-                using (DrawingContext dc = chartVisual.RenderOpen())
-                {
-                    dc.DrawRectangle(new VisualBrush(Chart0), null, new Rect(new Point(), new Size(Chart0.ActualWidth, Chart0.ActualHeight)));
-                }
-                renderTargetBitmap.Render(chartVisual);
+                renderTargetBitmap.Render(AtOrigin(Chart0));
 
                 using (FileStream outStream = new FileStream(saveFileDialog.FileName, FileMode.Create))
                 {
@@ -196,6 +191,20 @@ namespace obbevan
             }
         }
 
+        /// <summary>
+        /// The chart painted through a VisualBrush at the origin of a new visual, so its offset
+        /// within the window does not shift or crop an image rendered from it.
+        /// </summary>
+        internal static DrawingVisual AtOrigin(FrameworkElement chart)
+        {
+            DrawingVisual visual = new DrawingVisual();
+            using (DrawingContext dc = visual.RenderOpen())
+            {
+                dc.DrawRectangle(new VisualBrush(chart), null, new Rect(new Point(), new Size(chart.ActualWidth, chart.ActualHeight)));
+            }
+            return visual;
+        }
+
         // Context menu click event to copy image to clipboard
         private void ContextMenuSave2(object sender, RoutedEventArgs e)
         {
@@ -206,15 +215,7 @@ namespace obbevan
                 (int)Math.Round(width), (int)Math.Round(height), // Round so (int) does not just cut away the fraction.
                 dpi, dpi, PixelFormats.Default);
 
-            // The chart is painted through a VisualBrush into a fresh visual, so the chart's
-            // offset within the window does not shift or crop the copied image.
-            DrawingVisual dv = new DrawingVisual();
-            using (DrawingContext dc = dv.RenderOpen())
-            {
-                var vb = new VisualBrush(Chart0);
-                dc.DrawRectangle(vb, null, new Rect(new Point(), new Size(width, height)));
-            }
-            rtb.Render(dv);
+            rtb.Render(AtOrigin(Chart0));
 
             Clipboard.SetImage(rtb);
         }
