@@ -638,11 +638,11 @@ namespace obbevan
                         }
 
                         // When the system date option is off, a date format file can replace the
-                        // first ten patterns, one per line and read as ASCII. An empty line keeps
+                        // first ten patterns, one per line and read as UTF-8. An empty line keeps
                         // the built-in pattern at that index.
                         if ((MainWindow.UseSystemDate == false) && (System.IO.File.Exists(DateFormatFileName)))
                         {
-                            using (var reader = new StreamReader(File.Open(DateFormatFileName, FileMode.Open), Encoding.ASCII))
+                            using (var reader = new StreamReader(File.Open(DateFormatFileName, FileMode.Open), Encoding.UTF8))
                             {
                                 try
                                 {

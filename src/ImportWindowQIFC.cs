@@ -458,7 +458,7 @@ namespace obbevan
 							if (!MainWindow.UseSystemDate && System.IO.File.Exists (DateFormatFileName)) {
 								// The file is reopened for every imported row because this block
 								// sits inside the row loop.
-								System.IO.StreamReader SR = new System.IO.StreamReader (System.IO.File.Open (DateFormatFileName, System.IO.FileMode.Open), System.Text.Encoding.ASCII);
+								System.IO.StreamReader SR = new System.IO.StreamReader (System.IO.File.Open (DateFormatFileName, System.IO.FileMode.Open), System.Text.Encoding.UTF8);
 								// Read errors are swallowed, so a short or unreadable file leaves
 								// whatever patterns were already set.
 								try {

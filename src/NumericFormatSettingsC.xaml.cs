@@ -208,9 +208,8 @@ namespace obbevan {
             // past the tenth are ignored. If the file is missing, the boxes keep their XAML
             // defaults.
             if (File.Exists((string)this.DateFormatFileName)) {
-                // The file is read as ASCII while it is written with the StreamWriter default
-                // encoding, so only formats that are plain ASCII come back unchanged.
-                using (StreamReader inputFile = new StreamReader(File.Open(this.DateFormatFileName, FileMode.Open), Encoding.ASCII)) {
+                // The file is read as UTF-8, the StreamWriter default it is written with.
+                using (StreamReader inputFile = new StreamReader(File.Open(this.DateFormatFileName, FileMode.Open), Encoding.UTF8)) {
                     try {
                         tboxDateFormat01.Text = inputFile.ReadLine();
                         tboxDateFormat02.Text = inputFile.ReadLine();
