@@ -901,7 +901,7 @@ namespace obbevan
                     if (!string.IsNullOrWhiteSpace(tboxAmount.Text) || (IsTransPriceModified == false && lviewTrans.SelectedItems.Count > 1))
                     {
                         decimal price;
-                        if (decimal.TryParse(tboxAmount.Text, out price) || (IsTransPriceModified == false && lviewTrans.SelectedItems.Count > 1))
+                        if (decimal.TryParse(tboxAmount.Text, out price) || (IsTransPriceModified == false && lviewTrans.SelectedItems.Count > 1 && tboxAmount.Text == ""))
                         {
                             string category = "", subCategory = "", tempAccount = "", tempAccountTo = "";
                             // catType is the type of the edited entry. catType2 is the opposite
@@ -1075,10 +1075,8 @@ namespace obbevan
                                                 {
                                                     if (tboxAmount.Text != "")
                                                     {
-                                                        // Reaching this line without a parsable amount,
-                                                        // after the earlier check was passed because the
-                                                        // price was untouched, would make Convert.ToDecimal
-                                                        // throw.
+                                                        // A non-empty amount has passed the TryParse
+                                                        // check above.
                                                         tempPrice = Convert.ToDecimal(tboxAmount.Text);
                                                     }
                                                     else

@@ -873,9 +873,9 @@ namespace obbevan
             {
                 if (!String.IsNullOrWhiteSpace(tboxAmount.Text) || (IsTransPriceModified == false && (lviewTrans.SelectedItems.Count > 1)))
                 {
-                    // In that multi-row case TempD1 can stay unparsed. It is used only by the
-                    // single-row branch, which already requires a parsed value.
-                    if (Decimal.TryParse(tboxAmount.Text, out TempD1) || (IsTransPriceModified == false && (lviewTrans.SelectedItems.Count > 1)))
+                    // In that multi-row case, with an empty box, TempD1 stays unparsed. It is used
+                    // only by the single-row branch, which already requires a parsed value.
+                    if (Decimal.TryParse(tboxAmount.Text, out TempD1) || (IsTransPriceModified == false && (lviewTrans.SelectedItems.Count > 1) && tboxAmount.Text == ""))
                     {
                         if (cmbCategory.SelectedValue != null)
                         {
@@ -1061,9 +1061,8 @@ namespace obbevan
                                             {
                                                 if (tboxAmount.Text != "")
                                                 {
-                                                    // Convert.ToDecimal throws on text that does not
-                                                    // parse. On this multi-row path only the empty-text
-                                                    // case is guarded.
+                                                    // A non-empty amount has passed the TryParse
+                                                    // check above.
                                                     NPrice = Convert.ToDecimal(tboxAmount.Text);
                                                 }
                                                 else

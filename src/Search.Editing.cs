@@ -52,9 +52,9 @@ namespace obbevan
                     if (!string.IsNullOrWhiteSpace(tboxAmount.Text) || (IsTransPriceModified == false && lstvTrans.SelectedItems.Count > 1))
                     {
                         // The parse result lands in i, which the single-row branch saves as the
-                        // price. In the multi-row bypass the text may not parse; i is then 0, but
+                        // price. The multi-row bypass holds only for an empty box; i is then 0, but
                         // that branch never uses i.
-                        if (decimal.TryParse(tboxAmount.Text, out i) || (IsTransPriceModified == false && lstvTrans.SelectedItems.Count > 1))
+                        if (decimal.TryParse(tboxAmount.Text, out i) || (IsTransPriceModified == false && lstvTrans.SelectedItems.Count > 1 && tboxAmount.Text == ""))
                         {
                             string tempPrice = "";
                             string tempCategory = "";
@@ -223,9 +223,8 @@ namespace obbevan
                                                     }
                                                     if (IsTransPriceModified == false)
                                                     {
-                                                        // A non-empty amount that is not a number makes
-                                                        // Convert.ToDecimal throw here. The parse check
-                                                        // above is skipped when the price was not modified.
+                                                        // A non-empty amount has passed the TryParse
+                                                        // check above.
                                                         if (tboxAmount.Text != "")
                                                         {
                                                             TPrice = Convert.ToDecimal(tboxAmount.Text);

@@ -1261,7 +1261,7 @@ namespace obbevan {
                     if (!string.IsNullOrWhiteSpace(tboxPrice.Text) || !IsTransPriceModified && lstvTrans.SelectedItems.Count > 1) {
                         needActivate = false;
                         decimal TmpVal1;
-                        if (decimal.TryParse(tboxPrice.Text, out TmpVal1) || !IsTransPriceModified && lstvTrans.SelectedItems.Count > 1) {
+                        if (decimal.TryParse(tboxPrice.Text, out TmpVal1) || !IsTransPriceModified && lstvTrans.SelectedItems.Count > 1 && tboxPrice.Text == "") {
                             int HowLow = -1;
                             string TmpCategoryorg = "";
                             string TmpSubcategory = "";
