@@ -633,7 +633,7 @@ namespace obbevan
                 // do-while then stops.
                 if (forSave)
                 {
-                    korN = DateTime.DaysInMonth(tempbegin.AddMonths(i * intervalValue).Year, tempbegin.AddMonths(i * intervalValue).Month);
+                    korN = DateTime.DaysInMonth(endDateTemp1.Year, endDateTemp1.Month);
                     if (korN < DateTime.Today.Day)
                         lastDayK = korN;
                     else
@@ -653,7 +653,7 @@ namespace obbevan
             if (!forSave)
             {
                 
-                korN = DateTime.DaysInMonth(tempbegin.AddMonths(i * intervalValue).Year, tempbegin.AddMonths(i * intervalValue).Month);
+                korN = DateTime.DaysInMonth(endDateTemp1.Year, endDateTemp1.Month);
                 if (korN < DateTime.Today.Day)
                     lastDay = korN;
                 else
