@@ -665,6 +665,7 @@ namespace obbevan
 
                 var RecurrenceDT = new System.Collections.ObjectModel.ObservableCollection<Recurrence>();
                 RecurrenceDT.Clear();
+                var movedRecurrences = new List<int>();
 
                 foreach (var temp in MainWindow.Transactions)
                 {
@@ -709,6 +710,7 @@ namespace obbevan
                         }
                         else
                         {
+                            movedRecurrences.Add(temp.No);
                             RecurrenceDT.Add(new Recurrence(temp.No, temp.SDate, temp.EDate, temp.AllOccurrences, temp.Occurrences, temp.RPattern, temp.TPattern, temp.H, temp.K, temp.Szer, temp.C, temp.P, temp.Szom, temp.V, temp.No2, temp.Day, temp.Month, new Transact(temp.BTrans.IE, temp.BTrans.Name, temp.BTrans.Price, temp.BTrans.Date, temp.BTrans.Category,
                                 temp.BTrans.SubCategory, transferAccount, temp.BTrans.Note, temp.BTrans.RTransNo, temp.BTrans.Remind, temp.BTrans.Payee, temp.BTrans.Spender,
                                         temp.BTrans.StrforBool, temp.BTrans.Tag1, temp.BTrans.Tag2, temp.BTrans.Tag3)));
@@ -732,14 +734,17 @@ namespace obbevan
                     MainWindow.Recurrences.Add(temp);
                 }
 
-                // Regenerates every recurrence, not only the moved ones. AddRecurrenceToTrans
+                // Regenerates only the recurrences moved to transferAccount. AddRecurrenceToTrans
                 // first deletes the transactions carrying that recurrence number, so this does not
-                // duplicate them. It does, however, replace any individually edited generated
-                // entries.
+                // duplicate them, and the other recurrences keep their individually edited
+                // generated entries.
                 foreach (var temp in MainWindow.Recurrences)
                 {
-                    AddRecurrenceToTrans(temp.No);
-                    MainWindow.NeedDocumentSave = true;
+                    if (movedRecurrences.Contains(temp.No))
+                    {
+                        AddRecurrenceToTrans(temp.No);
+                        MainWindow.NeedDocumentSave = true;
+                    }
                 }
             }
         }
