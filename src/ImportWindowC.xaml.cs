@@ -138,6 +138,15 @@ namespace obbevan
             return ParsePrice(selectedCulture, text, out priceD);
         }
 
+        /// <summary>
+        /// Escapes the characters that are special inside a regex character class (\ ] [ ^ -),
+        /// so each character of a removal set stands for itself in "[" + set + "]".
+        /// </summary>
+        internal static string CharClassText(string chars)
+        {
+            return Regex.Replace(chars, @"[\\\]\[\^-]", @"\$0");
+        }
+
         private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
             Close();
@@ -162,10 +171,13 @@ namespace obbevan
         private void btnImport_Click(object sender, RoutedEventArgs e)
         {
             // Fix before Import
+            string removedAll = MainWindow.RemovedAll, removedPrice = MainWindow.RemovedPrice;
             if (MainWindow.RemovedAll == "") { MainWindow.RemovedAll = "§"; }
-            // Same placeholder rule for the price-only removal set. Both placeholders are reset to
-            // empty after the import, including on the warning paths.
+            // Same placeholder rule for the price-only removal set. Both sets are escaped for the
+            // regex character class and restored after the import, including on the warning paths.
             if (MainWindow.RemovedPrice == "") { MainWindow.RemovedPrice = "§"; }
+            MainWindow.RemovedAll = CharClassText(MainWindow.RemovedAll);
+            MainWindow.RemovedPrice = CharClassText(MainWindow.RemovedPrice);
 
             string TextSwapedTrans = "transaction(s) was skipped due to missing description or price."; //, 1724
             string TextUnabletoconvert = "Unable to convert";                                           //, 1725
@@ -2399,9 +2411,9 @@ namespace obbevan
                 if (errorCode == 11) { MessageBox.Show(TNamPrColum, txtWarning, MessageBoxButton.OK, MessageBoxImage.Exclamation); } // Setting warning
             }
             // Restore the removed character settings after import
-            if (MainWindow.RemovedAll == "§") { MainWindow.RemovedAll = ""; }
-            // Undoes the placeholder set at the start, so the saved settings return to empty.
-            if (MainWindow.RemovedPrice == "§") { MainWindow.RemovedPrice = ""; }
+            MainWindow.RemovedAll = removedAll;
+            // Undoes the placeholder and escaping set at the start, so the saved settings stay as typed.
+            MainWindow.RemovedPrice = removedPrice;
 
             // Categories and accounts are re-sorted on every exit path, since the import may have
             // appended new entries at the end of the lists.

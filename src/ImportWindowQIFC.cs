@@ -10,13 +10,17 @@ namespace obbevan
 		{
 			// An empty RemovedAll would build the pattern "[]", which .NET regex rejects as an
 			// unterminated set. Substituting "§" keeps the character class valid while the import
-			// runs. The value is restored to empty at the end of this handler.
+			// runs. The value is restored at the end of this handler.
+			string removedAll = MainWindow.RemovedAll, removedPrice = MainWindow.RemovedPrice;
 			if (MainWindow.RemovedAll == "")
 				MainWindow.RemovedAll = "§";
 			// The same guard applies to the price pattern: an empty RemovedPrice would produce an
 			// invalid "[]" class.
 			if (MainWindow.RemovedPrice == "")
 				MainWindow.RemovedPrice = "§";
+			// Both sets are escaped, so each character stands for itself inside the class.
+			MainWindow.RemovedAll = ImportWindowC.CharClassText (MainWindow.RemovedAll);
+			MainWindow.RemovedPrice = ImportWindowC.CharClassText (MainWindow.RemovedPrice);
 
 			// These are the built-in English texts. Each one is replaced below only when the
 			// language table holds the matching key.
@@ -1500,13 +1504,11 @@ namespace obbevan
 						System.Windows.MessageBox.Show (L1031, L9800, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Warning);
 				}
 			}
-			// This undoes the "§" substitution made at the start, so the shared setting keeps the
-			// empty value the user chose. Both exit paths reach this point, because nothing
-			// between the substitution and here returns early.
-			if (MainWindow.RemovedAll == "§")
-				MainWindow.RemovedAll = "";
-			if (MainWindow.RemovedPrice == "§")
-				MainWindow.RemovedPrice = "";
+			// This undoes the "§" substitution and the escaping made at the start, so the shared
+			// setting keeps the value the user chose. Both exit paths reach this point, because
+			// nothing between the substitution and here returns early.
+			MainWindow.RemovedAll = removedAll;
+			MainWindow.RemovedPrice = removedPrice;
 
 			// Categories and accounts are sorted on every exit path, including after entries were
 			// auto-created during the import.
