@@ -231,10 +231,10 @@ namespace obbevan
             {
               outputFile.Write(StringToDecimal(Statistics2.Adatlista2[i].Sum[j]) + delimiter);
             }
-            // The last entry of Sum is never written as a month column; the row total comes from
-            // Ssum halved instead, so the row has as many amount cells as there are month headers
-            // plus one total.
-            outputFile.WriteLine(StringToDecimal((decimal)Statistics2.Adatlista2[i].Ssum / 2));
+            // The last entry of Sum is never written as a month column; the row total is Ssum less
+            // that entry, the months' total as in the table (0 for the running balance), so the row
+            // has as many amount cells as there are month headers plus one total.
+            outputFile.WriteLine(StringToDecimal(Statistics2.Adatlista1[i].Type == 7 ? 0 : Statistics2.Adatlista2[i].Ssum - Statistics2.Adatlista2[i].Sum[Statistics2.Adatlista2[i].Sum.Count - 1]));
           }
         }
         catch

@@ -368,7 +368,7 @@ namespace obbevan {
                 k++;
                 if (end) {
                     // The whole-range interval uses the same index as the next month would. Its
-                    // sum is counted again in Ssum, which is why totals are halved later.
+                    // sum is counted again in Ssum, which is why the totals take it off again.
                     Intervals.Add(new Interval(k, ActualDate, End));
                 }
             } while (!(end == true));
@@ -1031,22 +1031,24 @@ namespace obbevan {
                 Statistics2Button btn11 = new Statistics2Button();
                 btn11.brdBackGround.Background = new SolidColorBrush(Color.FromArgb(100, 210, 210, 210));
                 btn11.tblockButton.TextAlignment = TextAlignment.Right;
-                // Ssum counts every month plus the whole-range interval, so halving it gives the
-                // true total. Example: months 100, 200, 300 plus a whole range of 600 give Ssum
-                // 1200, shown as 600.
-                btn11.tblockButton.Text = StringToDecimal(Adatlista2[j].Ssum / 2) + " " + MainWindow.Currencies[0].Code;
+                // Ssum counts every month plus the whole-range interval, so taking that interval
+                // off leaves the total of the month cells. Example: months 100, 200, 300 plus a
+                // whole range of 600 give Ssum 1200, shown as 600. With month-to-date the months
+                // end early but the whole range does not, so halving Ssum would not give it.
+                decimal rowTotal = Adatlista2[j].Ssum - Adatlista2[j].Sum[Adatlista2[j].Sum.Count - 1];
+                btn11.tblockButton.Text = StringToDecimal(rowTotal) + " " + MainWindow.Currencies[0].Code;
                 btn11.ColumnIndex = Adatlista2[j].Sum.Count - 1;
                 btn11.RowIndex = j;
                 if (Adatlista1[j].Limit > 0) {
                     // The limit for the total is the monthly limit times the number of months
                     // (Sum.Count - 1). Example: 300 a month over 3 months gives 900.
-                    if (Adatlista1[j].Limit >= 0 && Adatlista2[j].Ssum / 2 > Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1)) {
+                    if (Adatlista1[j].Limit >= 0 && rowTotal > Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1)) {
                         // Same 196 px split as the monthly chart, using the range limit against
-                        // the halved total.
-                        btn11.ToolTipChart.borderC0.Width = Convert.ToDouble(new decimal(196) * (Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1) / (Adatlista2[j].Ssum / 2)));
-                        btn11.ToolTipChart.borderC2.Width = 196 - Convert.ToDouble(new decimal(196) * (Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1) / (Adatlista2[j].Ssum / 2)));
-                        btn11.ToolTipChart.borderC0_2.Width = Convert.ToDouble(new decimal(196) * (Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1) / (Adatlista2[j].Ssum / 2)));
-                        btn11.ToolTipChart.borderC2_2.Width = 196 - Convert.ToDouble(new decimal(196) * (Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1) / (Adatlista2[j].Ssum / 2)));
+                        // the row total.
+                        btn11.ToolTipChart.borderC0.Width = Convert.ToDouble(new decimal(196) * (Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1) / rowTotal));
+                        btn11.ToolTipChart.borderC2.Width = 196 - Convert.ToDouble(new decimal(196) * (Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1) / rowTotal));
+                        btn11.ToolTipChart.borderC0_2.Width = Convert.ToDouble(new decimal(196) * (Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1) / rowTotal));
+                        btn11.ToolTipChart.borderC2_2.Width = 196 - Convert.ToDouble(new decimal(196) * (Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1) / rowTotal));
                         btn11.ToolTipChart.gridBule.Margin = new Thickness(2, 2, 0, 2);
                         btn11.ToolTipChart.borderC0.CornerRadius = new CornerRadius(2, 0, 0, 0);
                         btn11.ToolTipChart.borderC0_2.CornerRadius = new CornerRadius(0, 0, 0, 2);
@@ -1056,13 +1058,13 @@ namespace obbevan {
                         btn11.ToolTipChart.tblockRemOrOver.Foreground = Brushes.Red;
                         btn11.ToolTipChart.tblockRemOrOver.Text = overspendsstr;
                         btn11.ToolTipChart.tblockSpending.Foreground = Brushes.Red;
-                        btn11.ToolTipChart.tblockSpending.Text = StringToDecimal(Adatlista2[j].Ssum / 2 - Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1)) + " " + MainWindow.Currencies[0].Code;
+                        btn11.ToolTipChart.tblockSpending.Text = StringToDecimal(rowTotal - Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1)) + " " + MainWindow.Currencies[0].Code;
                         btn11.ToolTipChart.tblockMLim.Text = limitstr;
                     }
-                    if (Adatlista1[j].Limit >= 0 && Adatlista2[j].Ssum / 2 <= Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1)) {
-                        btn11.ToolTipChart.borderC0.Width = Convert.ToDouble(new decimal(196) * (Adatlista2[j].Ssum / 2 / (Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1))));
+                    if (Adatlista1[j].Limit >= 0 && rowTotal <= Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1)) {
+                        btn11.ToolTipChart.borderC0.Width = Convert.ToDouble(new decimal(196) * (rowTotal / (Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1))));
                         btn11.ToolTipChart.borderC2.Width = 0;
-                        btn11.ToolTipChart.borderC0_2.Width = Convert.ToDouble(new decimal(196) * (Adatlista2[j].Ssum / 2 / (Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1))));
+                        btn11.ToolTipChart.borderC0_2.Width = Convert.ToDouble(new decimal(196) * (rowTotal / (Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1))));
                         btn11.ToolTipChart.borderC2_2.Width = 0;
                         btn11.ToolTipChart.gridBule.Margin = new Thickness(2, 2, 2, 2);
                         btn11.ToolTipChart.borderC0.CornerRadius = new CornerRadius(2, 2, 0, 0);
@@ -1073,7 +1075,7 @@ namespace obbevan {
                         btn11.ToolTipChart.tblockRemOrOver.Foreground = Brushes.Green;
                         btn11.ToolTipChart.tblockRemOrOver.Text = remainingsstr;
                         btn11.ToolTipChart.tblockSpending.Foreground = Brushes.Green;
-                        btn11.ToolTipChart.tblockSpending.Text = StringToDecimal(Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1) - Adatlista2[j].Ssum / 2) + " " + MainWindow.Currencies[0].Code;
+                        btn11.ToolTipChart.tblockSpending.Text = StringToDecimal(Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1) - rowTotal) + " " + MainWindow.Currencies[0].Code;
                         btn11.ToolTipChart.tblockMLim.Text = limitstr;
                     }
                 } else if (Adatlista1[j].Limit == -1) {
@@ -1102,10 +1104,10 @@ namespace obbevan {
                     btn11.tblockButton.Foreground = Brushes.Black;
                     btn11.brdBackGround.Background = Brushes.White;
                 }
-                if (Adatlista1[j].Limit >= 0 && Adatlista2[j].Ssum / 2 > Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1)) {
+                if (Adatlista1[j].Limit >= 0 && rowTotal > Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1)) {
                     btn11.tblockButton.Foreground = overspendcol;
                 }
-                if (Adatlista1[j].Limit >= 0 && Adatlista2[j].Ssum / 2 <= Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1)) {
+                if (Adatlista1[j].Limit >= 0 && rowTotal <= Adatlista1[j].Limit * (decimal)(Adatlista2[j].Sum.Count - 1)) {
                     btn11.tblockButton.Foreground = okspendcol;
                 }
                 if (Adatlista1[j].Type < 4 || Adatlista1[j].Type == 6) {
