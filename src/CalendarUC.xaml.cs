@@ -970,6 +970,24 @@ namespace obbevan
 
                 }
                     }
+                    else
+                    {
+                        // With transactions hidden nothing is listed, but the day net, the running
+                        // balance and the monthly totals still count them, as mode 0 does.
+                        foreach (Transact trans1 in CalTransacts)
+                        {
+                            if (calendarFirstDrawing.AddDays(c-1+(r-1)*7) == trans1.Date && (!IsTransferCategory(trans1.Category, trans1.IE) && this.account == "All account" || this.account != "All account"))
+                            {
+                                totalDayIncome = totalDayIncome + (trans1.IE == 0 ? trans1.Price : -trans1.Price);
+                                initialBalance = initialBalance + (trans1.IE == 0 ? trans1.Price : -trans1.Price);
+                                if (trans1.Date.Month == calendarFirstDayP.Month)
+                                {
+                                    if (trans1.IE == 0) { monthlyIncome = monthlyIncome + trans1.Price; }
+                                    if (trans1.IE == 1) { monthlyExpense = monthlyExpense + trans1.Price; }
+                                }
+                            }
+                        }
+                    }
                     
 
                 List<Event> CalDayEvents = new List<Event>();
