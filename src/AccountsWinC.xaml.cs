@@ -738,13 +738,10 @@ namespace obbevan
                 // first deletes the transactions carrying that recurrence number, so this does not
                 // duplicate them, and the other recurrences keep their individually edited
                 // generated entries.
-                foreach (var temp in MainWindow.Recurrences)
+                foreach (var recNo in movedRecurrences)
                 {
-                    if (movedRecurrences.Contains(temp.No))
-                    {
-                        AddRecurrenceToTrans(temp.No);
-                        MainWindow.NeedDocumentSave = true;
-                    }
+                    AddRecurrenceToTrans(recNo);
+                    MainWindow.NeedDocumentSave = true;
                 }
             }
         }
